@@ -394,6 +394,126 @@ namespace PricesCheck {
             // aapt resource value: 0x7f0b0080
             public const int zxingscannerfragmentlayout = 2131427456;
             
+            // aapt resource value: 0x7f0b0081
+            public const int activity_main = 2131427457;
+            
+            // aapt resource value: 0x7f0b0082
+            public const int alert_nomen_count = 2131427458;
+            
+            // aapt resource value: 0x7f0b0083
+            public const int alert_nomen_search = 2131427459;
+            
+            // aapt resource value: 0x7f0b0084
+            public const int ASettings = 2131427460;
+            
+            // aapt resource value: 0x7f0b0085
+            public const int custom_toast_view = 2131427461;
+            
+            // aapt resource value: 0x7f0b0086
+            public const int dialog_add_quantity = 2131427462;
+            
+            // aapt resource value: 0x7f0b0087
+            public const int dialogSearchNomen = 2131427463;
+            
+            // aapt resource value: 0x7f0b0088
+            public const int DocumentPageLayout = 2131427464;
+            
+            // aapt resource value: 0x7f0b0089
+            public const int edit_price_document = 2131427465;
+            
+            // aapt resource value: 0x7f0b008a
+            public const int fr_detailed_documents = 2131427466;
+            
+            // aapt resource value: 0x7f0b008b
+            public const int list_price_documents = 2131427467;
+            
+            // aapt resource value: 0x7f0b008c
+            public const int list_price_documents_recs = 2131427468;
+            
+            // aapt resource value: 0x7f0b008d
+            public const int lvt_precheck_item = 2131427469;
+            
+            // aapt resource value: 0x7f0b008e
+            public const int orderTypePopup = 2131427470;
+            
+            // aapt resource value: 0x7f0b008f
+            public const int Precheck = 2131427471;
+            
+            // aapt resource value: 0x7f0b0090
+            public const int PrecheckRecord = 2131427472;
+            
+            // aapt resource value: 0x7f0b0091
+            public const int PrecheckRecordInput = 2131427473;
+            
+            // aapt resource value: 0x7f0b0092
+            public const int prechecks_activity = 2131427474;
+            
+            // aapt resource value: 0x7f0b0093
+            public const int price_documents_activity = 2131427475;
+            
+            // aapt resource value: 0x7f0b0094
+            public const int priceChekingCell = 2131427476;
+            
+            // aapt resource value: 0x7f0b0095
+            public const int PriceListRecordDialog = 2131427477;
+            
+            // aapt resource value: 0x7f0b0096
+            public const int ProductSearch = 2131427478;
+            
+            // aapt resource value: 0x7f0b0097
+            public const int PsychologicalDetailedLayout = 2131427479;
+            
+            // aapt resource value: 0x7f0b0098
+            public const int PsychologicalDocumens = 2131427480;
+            
+            // aapt resource value: 0x7f0b0099
+            public const int PsychologicalDocumentRow = 2131427481;
+            
+            // aapt resource value: 0x7f0b009a
+            public const int PsychologicalHeaderFragmnetLayout = 2131427482;
+            
+            // aapt resource value: 0x7f0b009b
+            public const int PsychologicalRecordRow = 2131427483;
+            
+            // aapt resource value: 0x7f0b009c
+            public const int ReceptionGoods = 2131427484;
+            
+            // aapt resource value: 0x7f0b009d
+            public const int ReceptionGoodsListItem = 2131427485;
+            
+            // aapt resource value: 0x7f0b009e
+            public const int ReceptionGoodsRecordsItem = 2131427486;
+            
+            // aapt resource value: 0x7f0b009f
+            public const int RevisionDocumens = 2131427487;
+            
+            // aapt resource value: 0x7f0b00a0
+            public const int revisionPlaceCell = 2131427488;
+            
+            // aapt resource value: 0x7f0b00a1
+            public const int revisionRecordCell = 2131427489;
+            
+            // aapt resource value: 0x7f0b00a2
+            public const int revisionRecordDialog = 2131427490;
+            
+            // aapt resource value: 0x7f0b00a3
+            public const int revisionRecordLayout = 2131427491;
+            
+            // aapt resource value: 0x7f0b00a4
+            public const int setting_port = 2131427492;
+            
+            // aapt resource value: 0x7f0b00a5
+            public const int settings_host = 2131427493;
+            
+            // aapt resource value: 0x7f0b00a6
+            public const int teste = 2131427494;
+            
+            // aapt resource value: 0x7f0b00a7
+            public const int toast = 2131427495;
+            
+            // aapt resource value: 0x7f0b00a8
+            public const int viewQRPopup = 2131427496;
+            
             static Layout() {
                 global::Android.Runtime.ResourceIdManager.UpdateIdValues();
             }
@@ -427,6 +547,60 @@ namespace PricesCheck {
             
             // aapt resource value: 0x7f0c0007
             public const int PaydeskHelperMenu = 2131492871;
+            
+            // aapt resource value: 0x7f0c0008
+            public const int action_menu = 2131492872;
+            
+            // aapt resource value: 0x7f0c0009
+            public const int action_menu_prechecks = 2131492873;
+            
+            // aapt resource value: 0x7f0c000a
+            public const int context_menu_edit = 2131492874;
+            
+            // aapt resource value: 0x7f0c000b
+            public const int CPO_documents_menu = 2131492875;
+            
+            // aapt resource value: 0x7f0c000c
+            public const int CRUDmenu = 2131492876;
+            
+            // aapt resource value: 0x7f0c000d
+            public const int defaultmenu = 2131492877;
+            
+            // aapt resource value: 0x7f0c000e
+            public const int DocumentPriceCollecting = 2131492878;
+            
+            // aapt resource value: 0x7f0c000f
+            public const int Docutents_recs_menu = 2131492879;
+            
+            // aapt resource value: 0x7f0c0010
+            public const int Help = 2131492880;
+            
+            // aapt resource value: 0x7f0c0011
+            public const int main_menu = 2131492881;
+            
+            // aapt resource value: 0x7f0c0012
+            public const int main_menu_prechecks_document = 2131492882;
+            
+            // aapt resource value: 0x7f0c0013
+            public const int main_menu_price_documents = 2131492883;
+            
+            // aapt resource value: 0x7f0c0014
+            public const int menu_with_help = 2131492884;
+            
+            // aapt resource value: 0x7f0c0015
+            public const int precheck_action_menu = 2131492885;
+            
+            // aapt resource value: 0x7f0c0016
+            public const int pricechecking_menu = 2131492886;
+            
+            // aapt resource value: 0x7f0c0017
+            public const int RecyclerViewEvents = 2131492887;
+            
+            // aapt resource value: 0x7f0c0018
+            public const int RevisionActionMenu = 2131492888;
+            
+            // aapt resource value: 0x7f0c0019
+            public const int RevisionDocumentsAcivity = 2131492889;
             
             static Menu() {
                 global::Android.Runtime.ResourceIdManager.UpdateIdValues();
@@ -602,6 +776,12 @@ namespace PricesCheck {
             
             // aapt resource value: 0x7f0d0036
             public const int v7_preference_on = 2131558454;
+            
+            // aapt resource value: 0x7f0d0037
+            public const int menu_close = 2131558455;
+            
+            // aapt resource value: 0x7f0d0038
+            public const int menu_open = 2131558456;
             
             static String() {
                 global::Android.Runtime.ResourceIdManager.UpdateIdValues();

@@ -5,6 +5,19 @@ namespace PricesCheck {
 	
 	public partial class Resource {
 		
+		public partial class Color {
+			
+			// aapt resource value: 0x7f050000
+			public const int primary_material_light = 2131034112;
+			
+			static Color() {
+				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
+			}
+			
+			private Color() {
+			}
+		}
+		
 		public partial class Drawable {
 			
 			// aapt resource value: 0x7f070006
@@ -543,6 +556,75 @@ namespace PricesCheck {
 			
 			// aapt resource value: 0x7f0700b8
 			public const int TopRouded = 2131165368;
+			
+			// aapt resource value: 0x7f0700b9
+			public const int account = 2131165369;
+			
+			// aapt resource value: 0x7f0700ba
+			public const int arrow_back = 2131165370;
+			
+			// aapt resource value: 0x7f0700bb
+			public const int FromBase = 2131165371;
+			
+			// aapt resource value: 0x7f0700bc
+			public const int ic_action_arrow_left_alt = 2131165372;
+			
+			// aapt resource value: 0x7f0700bd
+			public const int ic_arrow_back = 2131165373;
+			
+			// aapt resource value: 0x7f0700be
+			public const int ic_arrow_back_white_24dp = 2131165374;
+			
+			// aapt resource value: 0x7f0700bf
+			public const int ic_close_24 = 2131165375;
+			
+			// aapt resource value: 0x7f0700c0
+			public const int ic_cloud_done_white_24dp = 2131165376;
+			
+			// aapt resource value: 0x7f0700c1
+			public const int ic_cloud_off_white_24dp = 2131165377;
+			
+			// aapt resource value: 0x7f0700c2
+			public const int ic_cloud_upload_black_24dp = 2131165378;
+			
+			// aapt resource value: 0x7f0700c3
+			public const int ic_scan_qr_white_24dp = 2131165379;
+			
+			// aapt resource value: 0x7f0700c4
+			public const int LampOff = 2131165380;
+			
+			// aapt resource value: 0x7f0700c5
+			public const int LampOn = 2131165381;
+			
+			// aapt resource value: 0x7f0700c6
+			public const int Left_Arrow = 2131165382;
+			
+			// aapt resource value: 0x7f0700c7
+			public const int material_arrow_left = 2131165383;
+			
+			// aapt resource value: 0x7f0700c8
+			public const int material_back_wite = 2131165384;
+			
+			// aapt resource value: 0x7f0700c9
+			public const int Menu = 2131165385;
+			
+			// aapt resource value: 0x7f0700ca
+			public const int Offer = 2131165386;
+			
+			// aapt resource value: 0x7f0700cb
+			public const int posted = 2131165387;
+			
+			// aapt resource value: 0x7f0700cc
+			public const int status_closed = 2131165388;
+			
+			// aapt resource value: 0x7f0700cd
+			public const int status_open = 2131165389;
+			
+			// aapt resource value: 0x7f0700ce
+			public const int status_sent = 2131165390;
+			
+			// aapt resource value: 0x7f0700cf
+			public const int unposted = 2131165391;
 			
 			static Drawable() {
 				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
@@ -1703,6 +1785,480 @@ namespace PricesCheck {
 			// aapt resource value: 0x7f08017e
 			public const int wrap_content = 2131231102;
 			
+			// aapt resource value: 0x7f08017f
+			public const int acceptStatusIcon = 2131231103;
+			
+			// aapt resource value: 0x7f080180
+			public const int action_tutorial = 2131231104;
+			
+			// aapt resource value: 0x7f080181
+			public const int Alertext = 2131231105;
+			
+			// aapt resource value: 0x7f080182
+			public const int barcode_text_send = 2131231106;
+			
+			// aapt resource value: 0x7f080183
+			public const int barcodeEdit = 2131231107;
+			
+			// aapt resource value: 0x7f080184
+			public const int BarcodePrecheck = 2131231108;
+			
+			// aapt resource value: 0x7f080185
+			public const int bottom_layout = 2131231109;
+			
+			// aapt resource value: 0x7f080186
+			public const int btnScan = 2131231110;
+			
+			// aapt resource value: 0x7f080187
+			public const int btnSearch = 2131231111;
+			
+			// aapt resource value: 0x7f080188
+			public const int buttonScan = 2131231112;
+			
+			// aapt resource value: 0x7f080189
+			public const int constraint_layout = 2131231113;
+			
+			// aapt resource value: 0x7f08018a
+			public const int contextMenuDelete = 2131231114;
+			
+			// aapt resource value: 0x7f08018b
+			public const int coordinatorLayout1 = 2131231115;
+			
+			// aapt resource value: 0x7f08018c
+			public const int count = 2131231116;
+			
+			// aapt resource value: 0x7f08018d
+			public const int countEdit = 2131231117;
+			
+			// aapt resource value: 0x7f08018e
+			public const int CPOMaker = 2131231118;
+			
+			// aapt resource value: 0x7f08018f
+			public const int CPOTitle = 2131231119;
+			
+			// aapt resource value: 0x7f080190
+			public const int Created = 2131231120;
+			
+			// aapt resource value: 0x7f080191
+			public const int cvMonitoring = 2131231121;
+			
+			// aapt resource value: 0x7f080192
+			public const int cvPaydeskHelper = 2131231122;
+			
+			// aapt resource value: 0x7f080193
+			public const int cvPriceReview = 2131231123;
+			
+			// aapt resource value: 0x7f080194
+			public const int cvReceptionGoods = 2131231124;
+			
+			// aapt resource value: 0x7f080195
+			public const int cvRevisions = 2131231125;
+			
+			// aapt resource value: 0x7f080196
+			public const int deleteAction = 2131231126;
+			
+			// aapt resource value: 0x7f080197
+			public const int deleteDoc = 2131231127;
+			
+			// aapt resource value: 0x7f080198
+			public const int documentsListView = 2131231128;
+			
+			// aapt resource value: 0x7f080199
+			public const int drawerLayout = 2131231129;
+			
+			// aapt resource value: 0x7f08019a
+			public const int editTextDocumentCount = 2131231130;
+			
+			// aapt resource value: 0x7f08019b
+			public const int editTextInvoiceDate = 2131231131;
+			
+			// aapt resource value: 0x7f08019c
+			public const int editTextInvoiceDateSelect = 2131231132;
+			
+			// aapt resource value: 0x7f08019d
+			public const int editTextInvoiceNumber = 2131231133;
+			
+			// aapt resource value: 0x7f08019e
+			public const int editTextOtherCount = 2131231134;
+			
+			// aapt resource value: 0x7f08019f
+			public const int editTextPurchasePrice = 2131231135;
+			
+			// aapt resource value: 0x7f0801a0
+			public const int editTextRealizationPrice = 2131231136;
+			
+			// aapt resource value: 0x7f0801a1
+			public const int editTextTotalCount = 2131231137;
+			
+			// aapt resource value: 0x7f0801a2
+			public const int edtName = 2131231138;
+			
+			// aapt resource value: 0x7f0801a3
+			public const int edtOrderedCount = 2131231139;
+			
+			// aapt resource value: 0x7f0801a4
+			public const int etextSearch = 2131231140;
+			
+			// aapt resource value: 0x7f0801a5
+			public const int ExciseStampsListView = 2131231141;
+			
+			// aapt resource value: 0x7f0801a6
+			public const int ExciseStampsRefreshLayout = 2131231142;
+			
+			// aapt resource value: 0x7f0801a7
+			public const int exitMenuItem = 2131231143;
+			
+			// aapt resource value: 0x7f0801a8
+			public const int FAB_NewDocument = 2131231144;
+			
+			// aapt resource value: 0x7f0801a9
+			public const int fabAdd = 2131231145;
+			
+			// aapt resource value: 0x7f0801aa
+			public const int filterName = 2131231146;
+			
+			// aapt resource value: 0x7f0801ab
+			public const int fixC = 2131231147;
+			
+			// aapt resource value: 0x7f0801ac
+			public const int floatingActionButtonRC = 2131231148;
+			
+			// aapt resource value: 0x7f0801ad
+			public const int fragmentContainer = 2131231149;
+			
+			// aapt resource value: 0x7f0801ae
+			public const int fragmentFrame = 2131231150;
+			
+			// aapt resource value: 0x7f0801af
+			public const int fragmentReceptionGoodsHeader = 2131231151;
+			
+			// aapt resource value: 0x7f0801b0
+			public const int help = 2131231152;
+			
+			// aapt resource value: 0x7f0801b1
+			public const int hostEditText = 2131231153;
+			
+			// aapt resource value: 0x7f0801b2
+			public const int ic_about = 2131231154;
+			
+			// aapt resource value: 0x7f0801b3
+			public const int ic_comment = 2131231155;
+			
+			// aapt resource value: 0x7f0801b4
+			public const int ic_exit = 2131231156;
+			
+			// aapt resource value: 0x7f0801b5
+			public const int ic_help = 2131231157;
+			
+			// aapt resource value: 0x7f0801b6
+			public const int ic_settings = 2131231158;
+			
+			// aapt resource value: 0x7f0801b7
+			public const int ic_share = 2131231159;
+			
+			// aapt resource value: 0x7f0801b8
+			public const int ic_star = 2131231160;
+			
+			// aapt resource value: 0x7f0801b9
+			public const int ic_update = 2131231161;
+			
+			// aapt resource value: 0x7f0801ba
+			public const int imageButtonSearch = 2131231162;
+			
+			// aapt resource value: 0x7f0801bb
+			public const int imageView1 = 2131231163;
+			
+			// aapt resource value: 0x7f0801bc
+			public const int imageViewBarcodeChecker = 2131231164;
+			
+			// aapt resource value: 0x7f0801bd
+			public const int imgImage = 2131231165;
+			
+			// aapt resource value: 0x7f0801be
+			public const int internetMagazineButton = 2131231166;
+			
+			// aapt resource value: 0x7f0801bf
+			public const int itemInstructions = 2131231167;
+			
+			// aapt resource value: 0x7f0801c0
+			public const int lastUpdateDateTime = 2131231168;
+			
+			// aapt resource value: 0x7f0801c1
+			public const int layoutSearch = 2131231169;
+			
+			// aapt resource value: 0x7f0801c2
+			public const int listView = 2131231170;
+			
+			// aapt resource value: 0x7f0801c3
+			public const int listViewNomenFilter = 2131231171;
+			
+			// aapt resource value: 0x7f0801c4
+			public const int listViewReceptionGoods = 2131231172;
+			
+			// aapt resource value: 0x7f0801c5
+			public const int listViewRequest = 2131231173;
+			
+			// aapt resource value: 0x7f0801c6
+			public const int listViewSearch = 2131231174;
+			
+			// aapt resource value: 0x7f0801c7
+			public const int llToast = 2131231175;
+			
+			// aapt resource value: 0x7f0801c8
+			public const int ls_toolbar = 2131231176;
+			
+			// aapt resource value: 0x7f0801c9
+			public const int maintoolbar = 2131231177;
+			
+			// aapt resource value: 0x7f0801ca
+			public const int ManualPricereviews = 2131231178;
+			
+			// aapt resource value: 0x7f0801cb
+			public const int menu_delete = 2131231179;
+			
+			// aapt resource value: 0x7f0801cc
+			public const int menuClearDictionary = 2131231180;
+			
+			// aapt resource value: 0x7f0801cd
+			public const int menuEditDictionary = 2131231181;
+			
+			// aapt resource value: 0x7f0801ce
+			public const int menuQrDocument = 2131231182;
+			
+			// aapt resource value: 0x7f0801cf
+			public const int my_toolbar = 2131231183;
+			
+			// aapt resource value: 0x7f0801d0
+			public const int navigationDrawer = 2131231184;
+			
+			// aapt resource value: 0x7f0801d1
+			public const int nomencode = 2131231185;
+			
+			// aapt resource value: 0x7f0801d2
+			public const int nomenLabel = 2131231186;
+			
+			// aapt resource value: 0x7f0801d3
+			public const int nomenName = 2131231187;
+			
+			// aapt resource value: 0x7f0801d4
+			public const int NoRecords = 2131231188;
+			
+			// aapt resource value: 0x7f0801d5
+			public const int noRecords = 2131231189;
+			
+			// aapt resource value: 0x7f0801d6
+			public const int norecords = 2131231190;
+			
+			// aapt resource value: 0x7f0801d7
+			public const int openTutorial = 2131231191;
+			
+			// aapt resource value: 0x7f0801d8
+			public const int outPrice = 2131231192;
+			
+			// aapt resource value: 0x7f0801d9
+			public const int payDeskButton = 2131231193;
+			
+			// aapt resource value: 0x7f0801da
+			public const int paydeskHelperDocumentCount = 2131231194;
+			
+			// aapt resource value: 0x7f0801db
+			public const int portEditText = 2131231195;
+			
+			// aapt resource value: 0x7f0801dc
+			public const int pricecheckingKilk = 2131231196;
+			
+			// aapt resource value: 0x7f0801dd
+			public const int priceCheckingMainToolBar = 2131231197;
+			
+			// aapt resource value: 0x7f0801de
+			public const int priceNumberDate = 2131231198;
+			
+			// aapt resource value: 0x7f0801df
+			public const int PriceReviewCode = 2131231199;
+			
+			// aapt resource value: 0x7f0801e0
+			public const int priceReviewDocumentCount = 2131231200;
+			
+			// aapt resource value: 0x7f0801e1
+			public const int PriceReviewID = 2131231201;
+			
+			// aapt resource value: 0x7f0801e2
+			public const int PriceReviewOutPrice = 2131231202;
+			
+			// aapt resource value: 0x7f0801e3
+			public const int PriceReviewQuantity = 2131231203;
+			
+			// aapt resource value: 0x7f0801e4
+			public const int PriceReviewsListView = 2131231204;
+			
+			// aapt resource value: 0x7f0801e5
+			public const int PriceReviewTitle = 2131231205;
+			
+			// aapt resource value: 0x7f0801e6
+			public const int psychologicalDocumentCount = 2131231206;
+			
+			// aapt resource value: 0x7f0801e7
+			public const int PsychologicalDocumentRow_ButtonDelete = 2131231207;
+			
+			// aapt resource value: 0x7f0801e8
+			public const int PsychologicalDocumentRow_Date = 2131231208;
+			
+			// aapt resource value: 0x7f0801e9
+			public const int PsychologicalDocumentRow_Lamp = 2131231209;
+			
+			// aapt resource value: 0x7f0801ea
+			public const int PsychologicalDocumentRow_Number = 2131231210;
+			
+			// aapt resource value: 0x7f0801eb
+			public const int PsychologicalRecord_Nomen = 2131231211;
+			
+			// aapt resource value: 0x7f0801ec
+			public const int PsychologicalRecord_Price = 2131231212;
+			
+			// aapt resource value: 0x7f0801ed
+			public const int PsychologicalRecord_Price1 = 2131231213;
+			
+			// aapt resource value: 0x7f0801ee
+			public const int PsychologicalRecord_RealizationPrice = 2131231214;
+			
+			// aapt resource value: 0x7f0801ef
+			public const int PsychologicalRecord_Rival1 = 2131231215;
+			
+			// aapt resource value: 0x7f0801f0
+			public const int PsychologicalRecord_Rival2 = 2131231216;
+			
+			// aapt resource value: 0x7f0801f1
+			public const int PullButton = 2131231217;
+			
+			// aapt resource value: 0x7f0801f2
+			public const int pullToRefresh = 2131231218;
+			
+			// aapt resource value: 0x7f0801f3
+			public const int PushButton = 2131231219;
+			
+			// aapt resource value: 0x7f0801f4
+			public const int qrCodeImageView = 2131231220;
+			
+			// aapt resource value: 0x7f0801f5
+			public const int QuantityEdit = 2131231221;
+			
+			// aapt resource value: 0x7f0801f6
+			public const int receptionGoodsDocumentCount = 2131231222;
+			
+			// aapt resource value: 0x7f0801f7
+			public const int removeC = 2131231223;
+			
+			// aapt resource value: 0x7f0801f8
+			public const int RevisionDocumentsList = 2131231224;
+			
+			// aapt resource value: 0x7f0801f9
+			public const int revisionPlaceName = 2131231225;
+			
+			// aapt resource value: 0x7f0801fa
+			public const int revisionsDocumentCount = 2131231226;
+			
+			// aapt resource value: 0x7f0801fb
+			public const int scanButton = 2131231227;
+			
+			// aapt resource value: 0x7f0801fc
+			public const int search_input = 2131231228;
+			
+			// aapt resource value: 0x7f0801fd
+			public const int search_list_view = 2131231229;
+			
+			// aapt resource value: 0x7f0801fe
+			public const int searchButton = 2131231230;
+			
+			// aapt resource value: 0x7f0801ff
+			public const int spinnerClient = 2131231231;
+			
+			// aapt resource value: 0x7f080200
+			public const int spinnerPlaces = 2131231232;
+			
+			// aapt resource value: 0x7f080201
+			public const int spinnerTo = 2131231233;
+			
+			// aapt resource value: 0x7f080202
+			public const int tabs = 2131231234;
+			
+			// aapt resource value: 0x7f080203
+			public const int textViewHeader = 2131231235;
+			
+			// aapt resource value: 0x7f080204
+			public const int textViewName = 2131231236;
+			
+			// aapt resource value: 0x7f080205
+			public const int textViewPrecheckNumber = 2131231237;
+			
+			// aapt resource value: 0x7f080206
+			public const int textViewPrecheckTS = 2131231238;
+			
+			// aapt resource value: 0x7f080207
+			public const int textViewRcreated = 2131231239;
+			
+			// aapt resource value: 0x7f080208
+			public const int textViewReceptionGoodsCreated = 2131231240;
+			
+			// aapt resource value: 0x7f080209
+			public const int textViewReceptionGoodsTitle = 2131231241;
+			
+			// aapt resource value: 0x7f08020a
+			public const int textViewRGMaker = 2131231242;
+			
+			// aapt resource value: 0x7f08020b
+			public const int textViewRGRecordCount = 2131231243;
+			
+			// aapt resource value: 0x7f08020c
+			public const int textViewRGRecordNom = 2131231244;
+			
+			// aapt resource value: 0x7f08020d
+			public const int textViewRGRecordNomId = 2131231245;
+			
+			// aapt resource value: 0x7f08020e
+			public const int textViewTitleRival1 = 2131231246;
+			
+			// aapt resource value: 0x7f08020f
+			public const int textViewTitleRival2 = 2131231247;
+			
+			// aapt resource value: 0x7f080210
+			public const int toastmsg = 2131231248;
+			
+			// aapt resource value: 0x7f080211
+			public const int toolBar = 2131231249;
+			
+			// aapt resource value: 0x7f080212
+			public const int toolbarMain = 2131231250;
+			
+			// aapt resource value: 0x7f080213
+			public const int toolbarReceptionGoodsHeader = 2131231251;
+			
+			// aapt resource value: 0x7f080214
+			public const int tvObjName = 2131231252;
+			
+			// aapt resource value: 0x7f080215
+			public const int tvUserName = 2131231253;
+			
+			// aapt resource value: 0x7f080216
+			public const int txtMsg = 2131231254;
+			
+			// aapt resource value: 0x7f080217
+			public const int txtText = 2131231255;
+			
+			// aapt resource value: 0x7f080218
+			public const int txvNomenCode = 2131231256;
+			
+			// aapt resource value: 0x7f080219
+			public const int txvOrderedCount = 2131231257;
+			
+			// aapt resource value: 0x7f08021a
+			public const int txvPreparedCount = 2131231258;
+			
+			// aapt resource value: 0x7f08021b
+			public const int txvPrice = 2131231259;
+			
+			// aapt resource value: 0x7f08021c
+			public const int viewPager = 2131231260;
+			
 			static Id() {
 				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
 			}
@@ -1806,6 +2362,41 @@ namespace PricesCheck {
 			}
 			
 			private Interpolator() {
+			}
+		}
+		
+		public partial class Mipmap {
+			
+			// aapt resource value: 0x7f0e0000
+			public const int ic_folder_normal_512 = 2131623936;
+			
+			// aapt resource value: 0x7f0e0001
+			public const int ic_folder_ok512 = 2131623937;
+			
+			// aapt resource value: 0x7f0e0002
+			public const int ic_lock_512 = 2131623938;
+			
+			// aapt resource value: 0x7f0e0003
+			public const int ic_place_512 = 2131623939;
+			
+			static Mipmap() {
+				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
+			}
+			
+			private Mipmap() {
+			}
+		}
+		
+		public partial class Xml {
+			
+			// aapt resource value: 0x7f0f0000
+			public const int prefs = 2131689472;
+			
+			static Xml() {
+				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
+			}
+			
+			private Xml() {
 			}
 		}
 	}

@@ -573,7 +573,7 @@ namespace PricesCheck.UIL
 
                 // The free licence type shows a fixed notice. Any other type shows its expiry date
                 // in the current culture's long date format.
-                _textViewLicenseLimitDate.Text = _configuration.LicenseType == LicenseType.DoNotPermitSynchronization
+                _textViewLicenseLimitDate.Text = _configuration.LicenseType == LicenseType.Missing
                     ? "Доступний лише безкоштовиний функціонал"
                     : $"Ліцензіця дійсна до {_configuration.LicenseLimitDate.ToLongDateString()}";
             }
