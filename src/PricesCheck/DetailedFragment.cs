@@ -5,7 +5,6 @@ using System.Linq;
 using Acr.UserDialogs;
 using Android.App;
 using Android.Content;
-using Android.Database;
 using Android.Graphics;
 using Android.Media;
 using Android.OS;

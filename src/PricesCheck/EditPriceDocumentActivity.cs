@@ -25,7 +25,6 @@ using static System.Environment;
 using ZXing.Mobile;
 using CoordinatorLayout = AndroidX.CoordinatorLayout.Widget.CoordinatorLayout;
 using System.Threading.Tasks;
-using MileZa.Shared.Printer.Btp;
 using Microsoft.AppCenter.Crashes;
 
 namespace PricesCheck
@@ -51,7 +50,7 @@ namespace PricesCheck
         //============================================================
         List<PriceReviewRecord> priceReviewRecsList;
         List<int> selectedList;
-        private Synchronization db;
+        private MileZa.Shared.Synchronization.Synchronization db;
 
         private SqliteCommand cmd;
         //----------------------------------
@@ -88,7 +87,7 @@ namespace PricesCheck
             // Reloads all records of this document, newest first, into a new adapter, and scrolls
             // to selectedPosition.
             bool HaveRecords = false;
-            db = new Synchronization(_configuration);
+            db = new MileZa.Shared.Synchronization.Synchronization(_configuration);
 
             if (priceReviewRecsList == null)
             {
@@ -423,7 +422,7 @@ namespace PricesCheck
 
                 SearchedData data = new SearchedData();
                 bool searched = false;
-                db = new Synchronization(_configuration);
+                db = new MileZa.Shared.Synchronization.Synchronization(_configuration);
 
                 SqliteCommand command = _dataAccess.DbConnection.CreateCommand();
 

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Data.SqlClient;
 using System.Threading.Tasks;
 using System.Linq;
 using Android.App;
@@ -25,7 +24,6 @@ using AndroidX.AppCompat.App;
 using Mono.Data.Sqlite;
 using PricesCheck.BLL;
 using PricesCheck.Models;
-using PricesCheck.UIL.Adapters;
 using MileZa.Shared;
 using TinyIoC;
 using Environment = System.Environment;

@@ -16,13 +16,10 @@ using AndroidX.RecyclerView.Widget;
 using Google.Android.Material.FloatingActionButton;
 
 using MileZa.Shared;
-using MileZa.Shared.Sync;
 
 using PricesCheck.UIL;
-using PricesCheck.DataAccess;
 using AndroidX.AppCompat.Widget;
 using PricesCheck.BLL;
-using PricesCheck.Listing;
 using System.Collections.Specialized;
 using Toolbar = AndroidX.AppCompat.Widget.Toolbar;
 

@@ -1,4 +1,3 @@
-using Java.Util;
 using System.Collections.Generic;
 using Android.App;
 using Android.Content;

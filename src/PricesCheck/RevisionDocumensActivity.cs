@@ -93,7 +93,7 @@ namespace PricesCheck
             {
                 // Take 0 means the document is not yet pulled: it is synced (without closing) on
                 // the UI thread, then the list is reloaded so later checks see the new state.
-                new Synchronization(_configuration) { target_revision_id = _revisionsList[e.Position].RevisionID, target_revision_close = false, SyncType = MileZa.Shared.Enums.SyncType.Revision }.Execute();
+                new MileZa.Shared.Synchronization.Synchronization(_configuration) { target_revision_id = _revisionsList[e.Position].RevisionID, target_revision_close = false, SyncType = MileZa.Shared.Enums.SyncType.Revision }.Execute();
                 RefreshDic();
             }
 
@@ -222,7 +222,7 @@ namespace PricesCheck
                 var thread = new Thread(new ThreadStart(() => {
                     // target_revision_close true sends the count back and closes it, unlike the
                     // pull on item click, which passes false.
-                    bool result = new Synchronization(_configuration) { target_revision_id = revisionId, target_revision_close = true, SyncType = MileZa.Shared.Enums.SyncType.Revision}.Execute();
+                    bool result = new MileZa.Shared.Synchronization.Synchronization(_configuration) { target_revision_id = revisionId, target_revision_close = true, SyncType = MileZa.Shared.Enums.SyncType.Revision}.Execute();
 
                     if (result)
                     {

@@ -46,8 +46,8 @@ namespace Android.App
         /// <summary>The application object, as Android.App.Application.Context.</summary>
         public static Context Context => Host.Application;
         public virtual void OnCreate() { }
-        internal static string Label => Host.Application?.GetType().GetCustomAttribute<ApplicationAttribute>()?.Label?.Replace("@string/", "") is string l
-            ? Host.Text(l.Contains(' ') || Host.Strings.ContainsKey(l) == false ? l : "@string/" + l) : Host.Application?.PackageName;
+        internal static string Label => Host.Text(Host.Application?.GetType().GetCustomAttribute<ApplicationAttribute>()?.Label
+            ?? (string)Host.Manifest.Element("application")?.Attributes().FirstOrDefault(a => a.Name.LocalName == "label")) ?? Host.Application?.PackageName;
     }
 
     public partial class Activity : Context
@@ -164,7 +164,7 @@ namespace Android.App
                 .SetMessage(string.Join("\n", ask.Select(p => "- " + p.Substring(p.LastIndexOf('.') + 1))))
                 .SetPositiveButton("Allow", (s, e) => Answer(true)).SetNegativeButton("Deny", (s, e) => Answer(false));
             b.Create().Show();
-            PerformPause();
+            Host.Post(PerformPause);   // the system's dialog covers the activity once it has come up
         }
     }
 

@@ -172,8 +172,13 @@ namespace Android.Content
             lock (_map)
             {
                 if (clear) _map.Clear();
-                foreach (var kv in changes) { if (kv.Value == null) _map.Remove(kv.Key); else _map[kv.Key] = kv.Value; }
-                changed = changes.Keys.ToList();
+                changed = new List<string>();   // as on Android, only keys whose value really changed are notified
+                foreach (var kv in changes)
+                {
+                    if (kv.Value == null ? !_map.Remove(kv.Key) : _map.TryGetValue(kv.Key, out var old) && old.Equals(kv.Value)) continue;
+                    if (kv.Value != null) _map[kv.Key] = kv.Value;
+                    changed.Add(kv.Key);
+                }
                 Directory.CreateDirectory(Path.GetDirectoryName(_file));
                 new XDocument(new XElement("map", _map.Select(kv => kv.Value switch
                 {

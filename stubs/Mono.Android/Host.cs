@@ -58,6 +58,8 @@ namespace Android.Runtime
         public static void Boot(Assembly app)
         {
             App = app;
+            Stack.Clear(); Dialogs.Clear(); Events.Clear();
+            while (_queue.TryTake(out _)) { }
             System.Text.Encoding.RegisterProvider(System.Text.CodePagesEncodingProvider.Instance);
             _uiThread = Thread.CurrentThread.ManagedThreadId;
             SynchronizationContext.SetSynchronizationContext(new UiContext());
@@ -219,7 +221,8 @@ namespace Android.Runtime
             if (intent.ComponentType == null)
             {
                 if (intent.Data?.Scheme == "market") throw new ActivityNotFoundException("No Activity found to handle " + intent.Describe());
-                Events.Add("intent: " + intent.Describe());
+                var line = "intent: " + intent.Describe();
+                if (OnUiThread) Events.Add(line); else Post(() => Events.Add(line));
                 return;
             }
             Post(() => Launch(caller, intent, requestCode));

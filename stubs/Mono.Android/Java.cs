@@ -57,4 +57,5 @@ namespace Java.Lang
     public class Exception : System.Exception { public Exception(string message) : base(message) { } }
     public class RuntimeException : Exception { public RuntimeException(string message) : base(message) { } }
     public class IllegalStateException : RuntimeException { public IllegalStateException(string message) : base(message) { } }
+    public class IllegalArgumentException : RuntimeException { public IllegalArgumentException(string message) : base(message) { } }
 }

@@ -437,5 +437,18 @@ namespace Android.OS
 {
     public interface IBinder { }
 
+    /// <summary>Only the main looper exists: the UI thread's queue.</summary>
+    public sealed class Looper : Java.Lang.Object
+    {
+        Looper() { }
+        public static Looper MainLooper { get; } = new Looper();
+    }
+
+    public class Handler : Java.Lang.Object
+    {
+        public Handler(Looper looper) { }
+        public bool Post(Action action) { Host.Post(action); return true; }
+    }
+
     public class Bundle : Java.Lang.Object { }
 }

@@ -10,6 +10,7 @@ namespace Mono.Data.Sqlite
     {
         private readonly Ms.SqliteCommand _command;
         private readonly Ms.SqliteDataReader _inner;
+        private bool _started, _pending;
 
         internal SqliteDataReader(Ms.SqliteCommand command, Ms.SqliteDataReader inner)
         {
@@ -26,8 +27,41 @@ namespace Mono.Data.Sqlite
         public override object this[int ordinal] => GetValue(ordinal);
         public override object this[string name] => GetValue(GetOrdinal(name));
 
-        public override bool Read() => _inner.Read();
-        public override bool NextResult() => _inner.NextResult();
+        // Mono steps to the first row when the command runs, so its values can be read before Read(), which then
+        // returns that same row.
+        private Ms.SqliteDataReader Row
+        {
+            get
+            {
+                if (!_started)
+                {
+                    _started = true;
+                    _pending = _inner.Read();
+                }
+                return _inner;
+            }
+        }
+
+        public override bool Read()
+        {
+            if (!_started)
+            {
+                _started = true;
+                return _inner.Read();
+            }
+            if (_pending)
+            {
+                _pending = false;
+                return true;
+            }
+            return _inner.Read();
+        }
+
+        public override bool NextResult()
+        {
+            _started = _pending = false;
+            return _inner.NextResult();
+        }
 
         public override void Close()
         {
@@ -61,15 +95,15 @@ namespace Mono.Data.Sqlite
 
         public override object GetValue(int ordinal)
         {
-            if (_inner.IsDBNull(ordinal)) return DBNull.Value;
+            if (Row.IsDBNull(ordinal)) return DBNull.Value;
             Type type = GetFieldType(ordinal);
-            if (type == typeof(DateTime)) return _inner.GetDateTime(ordinal);
-            if (type == typeof(long)) return _inner.GetInt64(ordinal);
-            if (type == typeof(double)) return _inner.GetDouble(ordinal);
-            if (type == typeof(string)) return _inner.GetString(ordinal);
-            if (type == typeof(bool)) return _inner.GetBoolean(ordinal);
-            if (type == typeof(decimal)) return _inner.GetDecimal(ordinal);
-            return _inner.GetValue(ordinal);
+            if (type == typeof(DateTime)) return Row.GetDateTime(ordinal);
+            if (type == typeof(long)) return Row.GetInt64(ordinal);
+            if (type == typeof(double)) return Row.GetDouble(ordinal);
+            if (type == typeof(string)) return Row.GetString(ordinal);
+            if (type == typeof(bool)) return Row.GetBoolean(ordinal);
+            if (type == typeof(decimal)) return Row.GetDecimal(ordinal);
+            return Row.GetValue(ordinal);
         }
 
         public override int GetValues(object[] values)
@@ -79,21 +113,21 @@ namespace Mono.Data.Sqlite
             return count;
         }
 
-        public override bool IsDBNull(int ordinal) => _inner.IsDBNull(ordinal);
-        public override bool GetBoolean(int ordinal) => _inner.GetBoolean(ordinal);
-        public override byte GetByte(int ordinal) => _inner.GetByte(ordinal);
-        public override long GetBytes(int ordinal, long dataOffset, byte[] buffer, int bufferOffset, int length) => _inner.GetBytes(ordinal, dataOffset, buffer, bufferOffset, length);
-        public override char GetChar(int ordinal) => _inner.GetChar(ordinal);
-        public override long GetChars(int ordinal, long dataOffset, char[] buffer, int bufferOffset, int length) => _inner.GetChars(ordinal, dataOffset, buffer, bufferOffset, length);
-        public override DateTime GetDateTime(int ordinal) => _inner.GetDateTime(ordinal);
-        public override decimal GetDecimal(int ordinal) => _inner.GetDecimal(ordinal);
-        public override double GetDouble(int ordinal) => _inner.GetDouble(ordinal);
-        public override float GetFloat(int ordinal) => _inner.GetFloat(ordinal);
-        public override Guid GetGuid(int ordinal) => _inner.GetGuid(ordinal);
-        public override short GetInt16(int ordinal) => _inner.GetInt16(ordinal);
-        public override int GetInt32(int ordinal) => _inner.GetInt32(ordinal);
-        public override long GetInt64(int ordinal) => _inner.GetInt64(ordinal);
-        public override string GetString(int ordinal) => _inner.GetString(ordinal);
+        public override bool IsDBNull(int ordinal) => Row.IsDBNull(ordinal);
+        public override bool GetBoolean(int ordinal) => Row.GetBoolean(ordinal);
+        public override byte GetByte(int ordinal) => Row.GetByte(ordinal);
+        public override long GetBytes(int ordinal, long dataOffset, byte[] buffer, int bufferOffset, int length) => Row.GetBytes(ordinal, dataOffset, buffer, bufferOffset, length);
+        public override char GetChar(int ordinal) => Row.GetChar(ordinal);
+        public override long GetChars(int ordinal, long dataOffset, char[] buffer, int bufferOffset, int length) => Row.GetChars(ordinal, dataOffset, buffer, bufferOffset, length);
+        public override DateTime GetDateTime(int ordinal) => Row.GetDateTime(ordinal);
+        public override decimal GetDecimal(int ordinal) => Row.GetDecimal(ordinal);
+        public override double GetDouble(int ordinal) => Row.GetDouble(ordinal);
+        public override float GetFloat(int ordinal) => Row.GetFloat(ordinal);
+        public override Guid GetGuid(int ordinal) => Row.GetGuid(ordinal);
+        public override short GetInt16(int ordinal) => Row.GetInt16(ordinal);
+        public override int GetInt32(int ordinal) => Row.GetInt32(ordinal);
+        public override long GetInt64(int ordinal) => Row.GetInt64(ordinal);
+        public override string GetString(int ordinal) => Row.GetString(ordinal);
         public override IEnumerator GetEnumerator() => new DbEnumerator(this);
     }
 }

@@ -12,6 +12,7 @@ namespace SyncServer
         const byte Ok = 0, Refused = 1, Failed = 2;
 
         readonly Wire _w;
+        readonly TextWriter _log;
         readonly Db _db;
         readonly string _root;
         string _user;
@@ -21,9 +22,10 @@ namespace SyncServer
             return b == Login || b == Logout || b == FileToServer || b == FileToClient || b == RemoteFileSize || b == Pack || b == Unpack;
         }
 
-        public CommandSession(Wire w, Db db, string dataDir)
+        public CommandSession(Wire w, Db db, string dataDir, TextWriter log)
         {
             _w = w;
+            _log = log;
             _db = db;
             _root = Path.GetFullPath(Path.Combine(dataDir, "files"));
             Directory.CreateDirectory(_root);
@@ -100,12 +102,12 @@ namespace SyncServer
                         if (_user != null && path != null && File.Exists(path) && offset >= 0 && offset <= new FileInfo(path).Length)
                         {
                             _w.SendFile(path, offset);
-                            Console.WriteLine("command: file to client " + name + " from " + offset + " (" + new FileInfo(path).Length + " bytes)");
+                            _log.WriteLine("command: file to client " + name + " from " + offset + " (" + new FileInfo(path).Length + " bytes)");
                         }
                         else
                         {
                             _w.WriteInt(-1);
-                            Console.WriteLine("command: file to client " + name + " from " + offset + " refused");
+                            _log.WriteLine("command: file to client " + name + " from " + offset + " refused");
                         }
                         break;
                     }
@@ -154,7 +156,7 @@ namespace SyncServer
         void Reply(string what, byte status)
         {
             _w.WriteByte(status);
-            Console.WriteLine("command: " + what + " -> status " + status);
+            _log.WriteLine("command: " + what + " -> status " + status);
         }
 
         /// <summary>The full path of a client's file name under DATA_DIR/files, or null when the

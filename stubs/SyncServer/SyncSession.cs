@@ -14,6 +14,7 @@ namespace SyncServer
     class SyncSession
     {
         readonly Wire _w;
+        readonly TextWriter _log;
         readonly Db _db;
         readonly string _dataDir;
         string _device;
@@ -25,9 +26,10 @@ namespace SyncServer
         readonly Dictionary<int, int> _reviewIds = new Dictionary<int, int>();
         readonly List<int> _sentRevisions = new List<int>();
 
-        public SyncSession(Wire w, Db db, string dataDir)
+        public SyncSession(Wire w, Db db, string dataDir, TextWriter log)
         {
             _w = w;
+            _log = log;
             _db = db;
             _dataDir = dataDir;
         }
@@ -50,14 +52,14 @@ namespace SyncServer
                     _type = (SyncType)Int(st, 0);
                     _version = Int(st, 1);
                     _android = Int(st, 2) == (int)OperationSystemType.Android;
-                    Console.WriteLine("sync: " + _type + ", protocol " + _version + ", " + (OperationSystemType)Int(st, 2));
+                    _log.WriteLine("sync: " + _type + ", protocol " + _version + ", " + (OperationSystemType)Int(st, 2));
                     Upload();
                     Download();
                 }
                 if (_w.ReadPacket().Channel() != TypeChannel.EOF)
                     throw new InvalidDataException("expected the client's final EOF");
                 _db.Transaction.Commit();
-                Console.WriteLine("sync: done");
+                _log.WriteLine("sync: done");
             }
             catch
             {
@@ -100,7 +102,7 @@ namespace SyncServer
             a.mData.Add(Ts(DateTime.Today));
             _w.SendPacket(a);
 
-            Console.WriteLine("handshake: device '" + _device + "' update " + updateId + " object '" + clientObject + "' -> object "
+            _log.WriteLine("handshake: device '" + _device + "' update " + updateId + " object '" + clientObject + "' -> object "
                 + obj[1] + " '" + obj[2] + "', " + dct + ", licence " + LicenseType.Missing
                 + (update != null ? ", offering update " + update : ""));
             return update;
@@ -137,7 +139,7 @@ namespace SyncServer
             string path = Path.Combine(_dataDir, "updates", name);
             _w.SendFile(path, 0);
             int res = Int(_w.ReadPacket(), 0);
-            Console.WriteLine("update: sent " + name + " (" + new FileInfo(path).Length + " bytes), client answered " + res);
+            _log.WriteLine("update: sent " + name + " (" + new FileInfo(path).Length + " bytes), client answered " + res);
             if (res == 0)
                 _db.Exec("insert into updates_sent(device_key, file) values(@p0, @p1)", _device, name);
         }
@@ -207,7 +209,7 @@ namespace SyncServer
             foreach (int revisionId in _sentRevisions)
             {
                 _db.Exec("update revision set locked_by = null, revision_lock = 0 where revision_id = @p0", revisionId);
-                Console.WriteLine("revision " + revisionId + ": counts received, freed");
+                _log.WriteLine("revision " + revisionId + ": counts received, freed");
             }
 
             if (_type == SyncType.Full && _android)
@@ -265,7 +267,7 @@ namespace SyncServer
                     _db.Exec("update revision set locked_by = @p0, revision_lock = 1 where revision_id = @p1", _device, revisionId);
                 }
             }
-            Console.WriteLine("revision " + revisionId + ": take " + take + ", " + note + " -> take " + answer);
+            _log.WriteLine("revision " + revisionId + ": take " + take + ", " + note + " -> take " + answer);
             return answer;
         }
 
@@ -322,7 +324,7 @@ namespace SyncServer
                 _w.SendPacket(p);
             }
             SendEof();
-            Console.WriteLine("sent " + name + ": " + rows.Count + " rows");
+            _log.WriteLine("sent " + name + ": " + rows.Count + " rows");
         }
 
         /// <summary>Reads the rows of one UploadTable up to its EOF as plain values.</summary>
@@ -356,11 +358,11 @@ namespace SyncServer
             return _db.Insert("insert into " + table + "(" + columns + ") values(" + pars + ")", args);
         }
 
-        static void Print(string table, string columns, object[] row, string assigned)
+        void Print(string table, string columns, object[] row, string assigned)
         {
             string[] names = columns.Split(',');
             string values = string.Join(" ", row.Select((v, i) => (i < names.Length ? names[i].Trim() : "#" + i) + "=" + Convert.ToString(v, CultureInfo.InvariantCulture)));
-            Console.WriteLine("recv " + table + ": " + values + " -> " + assigned);
+            _log.WriteLine("recv " + table + ": " + values + " -> " + assigned);
         }
 
         void Send(params TLV[] values)

@@ -72,11 +72,12 @@ create table clients(clients_id integer primary key, shortname text, zkpo text);
 insert into clients values(1, 'ТОВ «Галичина-Постач»', '30000001');
 insert into clients values(2, 'ПП «Хлібодар»', '30000002');
 insert into clients values(3, 'ТОВ «Аква Трейд»', '30000003');
+insert into clients values(100, 'Магазин №1 «Центральний»', '30000100');
 
 -- Auto-orders within order_days (dates relative to now)
 create table autoorders(autoorder_id integer primary key, ao_note text, ao_client_id integer, date_in text, warehouse_id integer);
-insert into autoorders values(1, 'Молочка на тиждень', 1, date('now', '-1 day'), 1);
-insert into autoorders values(2, 'Хліб і печиво', 2, date('now'), 1);
+insert into autoorders values(1, 'Молочка на тиждень', 1, date('now', '-1 day'), 100);
+insert into autoorders values(2, 'Хліб і печиво', 2, date('now'), 100);
 
 create table ao_records(ao_record_id integer primary key, aor_autoorder_id integer, aor_nomen_id integer, aor_ordered real);
 insert into ao_records values(1, 1, 1, 24);

@@ -4,8 +4,6 @@ using System.Data;
 using System.Data.Common;
 using System.Threading.Tasks;
 using Java.IO;
-using Org.Apache.Http.Conn;
-using PricesCheck.Adapters;
 using PricesCheck.Models;
 using PricesCheck.Synchronization.Enums;
 using MileZa.Shared;

@@ -86,7 +86,7 @@ namespace MileZa.Shared.Synchronization
                 {
                     int Res = -1;
 
-                    string FilePath = _configuration.UpdatesPath + "\\" + Path.GetFileName(_newUpdateFile.Replace('\\', '/'));
+                    string FilePath = Path.Combine(_configuration.UpdatesPath, Path.GetFileName(_newUpdateFile.Replace('\\', '/')));
 
                     if (!Directory.Exists(_configuration.UpdatesPath))
                     {
@@ -512,7 +512,7 @@ namespace MileZa.Shared.Synchronization
                 {
 
                     Cmd.Parameters.Clear();
-                    Cmd.CommandText = @"UPDATE SQLITE_SEQUENCE SET seq = @max_rev_place_kilk_id WHERE name = 'rev_place_kil'";
+                    Cmd.CommandText = @"UPDATE SQLITE_SEQUENCE SET seq = @max_rev_place_kilk_id WHERE name = 'rev_place_kilk'";
 
                     IdPar = Cmd.CreateParameter();
                     IdPar.ParameterName = "@max_rev_place_kilk_id";
