@@ -63,7 +63,7 @@ namespace Android.App
         internal readonly FrameLayout Content;
         bool _permissionPending;
 
-        public Activity() { Content = new FrameLayout(this) { Id = ContentId }; Title = Attr?.Label ?? GetType().Name; }
+        public Activity() { Content = new FrameLayout(this) { Id = ContentId }; Title = Attr?.Label ?? Application.Label; }
         internal const int ContentId = 0x01020002;
         ActivityAttribute Attr => GetType().GetCustomAttribute<ActivityAttribute>();
         internal bool NoHistory => Attr?.NoHistory == true;

@@ -187,7 +187,7 @@ namespace Android.Views
                 foreach (var c in x.DeviceChildren) Walk(c);
             }
             Walk(v);
-            return string.Join(" | ", parts);
+            return string.Join(" · ", parts);
         }
     }
 
