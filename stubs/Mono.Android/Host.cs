@@ -118,8 +118,9 @@ namespace Android.Runtime
             while (DateTime.UtcNow < end)
             {
                 while (_queue.TryTake(out var a)) Run(a);
-                if (!Dialogs.Any(d => d.IsProgress && d.IsShowing) && Busy <= 0 && !_queue.TryTake(out var b, 200)) { Settle(); return; }
-                if (_queue.TryTake(out var c, 50)) Run(c);
+                var busy = Busy > 0 || Dialogs.Any(d => d.IsProgress && d.IsShowing);
+                if (_queue.TryTake(out var next, busy ? 50 : 200)) { Run(next); continue; }
+                if (!busy) { Settle(); return; }
             }
         }
 
