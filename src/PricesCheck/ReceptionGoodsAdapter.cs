@@ -117,6 +117,7 @@ namespace PricesCheck
 			if (item.IsClosed == 2)
 			{
 				view.FindViewById<ImageView>(Resource.Id.imgImage).SetImageResource(Resource.Drawable.status_sent);
+				view.FindViewById<TextView>(Resource.Id.textViewReceptionGoodsCreated).Text += ", " + item.DocNum;
 			}
 			if (item.IsClosed == 1)
 			{

@@ -130,6 +130,8 @@ namespace Device
                 ?? (all.Count > 0 ? throw new ArgumentException(idName + " is not visible") : throw new ArgumentException(idName + " is not on the screen"));
         }
 
+        static IEnumerable<View> Tree(View v) => new[] { v }.Concat(v is ViewGroup g ? Enumerable.Range(0, g.ChildCount).Select(g.GetChildAt).SelectMany(Tree) : new View[0]);
+
         static IEnumerable<View> AllViews(View v) => new[] { v }.Concat(v.DeviceChildren.SelectMany(AllViews));
 
         static void Any(Func<View, bool> act, string error)
@@ -157,7 +159,10 @@ namespace Device
             }
             var id = Host.ResId("Id", name);
             if (Visible(a.Content).ToList().Any(v => v.DeviceMenu(id))) return;
-            var item = a.OptionsMenu()?.ByName(name) ?? throw new ArgumentException("no menu item " + name);
+            var item = a.OptionsMenu()?.ByName(name);
+            // A closed drawer's items are reached too, as the drawer would be opened for them.
+            if (item == null && Tree(a.Content).ToList().Any(v => v.DeviceMenu(id))) return;
+            if (item == null) throw new ArgumentException("no menu item " + name);
             if (!item.Enabled) throw new ArgumentException(name + " is disabled");
             a.OnOptionsItemSelected(item);
         }

@@ -364,6 +364,7 @@ namespace PricesCheck.UIL
             builder.SetPositiveButton("Так", ((senderAlert, args) =>
             {
                 logicLayer.ClearUserData();
+                SetConfigInfoToUI();
             }));
 
             builder.SetNegativeButton("Ні", ((senderAlert, args) =>
