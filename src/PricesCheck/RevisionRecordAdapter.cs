@@ -54,6 +54,7 @@ namespace PricesCheck
             view.FindViewById<TextView>(Resource.Id.nomenLabel).SetTextColor(ContextCompat.GetColorStateList(_context, Resource.Color.primary_material_light));
             view.FindViewById<TextView>(Resource.Id.nomencode).Text = item.NomenCode.ToString();
             view.FindViewById<TextView>(Resource.Id.count).Text = item.NewKilk.ToString("N3") + " " + item.SiName;
+            view.FindViewById<TextView>(Resource.Id.revisionPlaceName).Text = item.RevPlaceName;
 
             // Checked rows are grey. Row 0 is green unless it is checked.
             if (((ListView)parent).IsItemChecked(position))

@@ -62,7 +62,8 @@ namespace Android.Runtime
             while (_queue.TryTake(out _)) { }
             // The app's files folder (Environment.SpecialFolder.Personal) is $HOME and exists from the install on, as on the phone;
             // .NET on Linux would take $HOME/Documents and answer "" while it is missing.
-            if (Environment.GetEnvironmentVariable("XDG_DOCUMENTS_DIR") == null && Environment.GetEnvironmentVariable("HOME") is string home)
+            // Set on every boot: tests boot many phones in one process, each on its own $HOME.
+            if (Environment.GetEnvironmentVariable("HOME") is string home)
                 Environment.SetEnvironmentVariable("XDG_DOCUMENTS_DIR", home);
             Directory.CreateDirectory(Environment.GetFolderPath(Environment.SpecialFolder.Personal, Environment.SpecialFolderOption.DoNotVerify));
             System.Text.Encoding.RegisterProvider(System.Text.CodePagesEncodingProvider.Instance);

@@ -58,7 +58,11 @@ namespace Mono.Data.Sqlite
             inner.CommandTimeout = CommandTimeout;
             SqliteTransaction transaction = Transaction != null && Transaction.Connection != null ? Transaction : Connection.Current;
             inner.Transaction = transaction?.Inner;
-            foreach (SqliteParameter parameter in _parameters.Items) inner.Parameters.Add(parameter.ToInner());
+            // Mono maps each parameter onto the statement's names in order, so of several with one name (matched without
+            // its prefix, ignoring case) the last one is bound; Microsoft.Data.Sqlite would count them all and refuse.
+            var named = new System.Collections.Generic.Dictionary<string, SqliteParameter>(StringComparer.OrdinalIgnoreCase);
+            foreach (SqliteParameter parameter in _parameters.Items) named[parameter.ParameterName.Length == 0 ? ";" + named.Count : parameter.ParameterName.TrimStart('@', '$', ':')] = parameter;
+            foreach (SqliteParameter parameter in named.Values) inner.Parameters.Add(parameter.ToInner());
             return inner;
         }
 

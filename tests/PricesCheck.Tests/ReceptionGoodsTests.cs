@@ -1,8 +1,6 @@
-extern alias syncserver;
 using System.IO;
 using Device;
 using Xunit;
-using Server = syncserver::SyncServer.Server;
 
 namespace PricesCheck.Tests
 {
@@ -31,7 +29,7 @@ namespace PricesCheck.Tests
         public void AnInvoiceGetsALineWithinItsAutoOrderAndIsClosedAndUploaded()
         {
             var log = new StringWriter();
-            var server = Server.Start(0, TestPhone.NewFolder("server"), TextWriter.Synchronized(log));
+            var server = TestPhone.StartServer(log: TextWriter.Synchronized(log));
             var phone = TestPhone.LoggedIn(server);
             phone.Run("tap cvReceptionGoods");
             Assert.Contains("Прихідна накладна №1", phone.Run("tap floatingActionButtonRC"));

@@ -26,7 +26,7 @@ namespace PricesCheck.Tests
 
         public static IConfiguration Configuration => TinyIoCContainer.Current.Resolve<IConfiguration>();
 
-        public static Server StartServer(string dataDir = null) => Server.Start(0, dataDir ?? NewFolder("server"), TextWriter.Null);
+        public static Server StartServer(string dataDir = null, TextWriter log = null) => Server.Start(0, dataDir ?? NewFolder("server"), log ?? TextWriter.Null);
 
         /// <summary>A fresh install with permissions granted, pointed at the server and synced.</summary>
         public static Phone Synced(Server server)
