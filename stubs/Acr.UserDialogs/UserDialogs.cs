@@ -1,6 +1,7 @@
 // Stand-in for Acr.UserDialogs: alerts, confirmations and the loading indicator shown as dialogs of the device's top
 // activity; the returned tasks complete when a button is pressed.
 using System;
+using System.Threading;
 using System.Threading.Tasks;
 using Android.App;
 using Android.Runtime;
@@ -44,7 +45,7 @@ namespace Acr.UserDialogs
                 .SetPositiveButton(okText ?? "Ok", (s, e) => done.TrySetResult(true))
                 .SetNegativeButton(cancelText ?? "Cancel", (s, e) => done.TrySetResult(false))
                 .Show());
-            return done.Task;
+            return AwaitUser(done);
         }
 
         public Task AlertAsync(string message, string title = null, string okText = null)
@@ -53,6 +54,14 @@ namespace Acr.UserDialogs
             OnUi(() => new AlertDialog.Builder(Top).SetCancelable(false).SetTitle(title).SetMessage(message)
                 .SetPositiveButton(okText ?? "Ok", (s, e) => done.TrySetResult(true))
                 .Show());
+            return AwaitUser(done);
+        }
+
+        /// <summary>Tells the host that the app now waits on the user, so the device stops settling.</summary>
+        static Task<bool> AwaitUser(TaskCompletionSource<bool> done)
+        {
+            Interlocked.Increment(ref Host.UserWaits);
+            done.Task.ContinueWith(_ => Interlocked.Decrement(ref Host.UserWaits));
             return done.Task;
         }
 

@@ -98,6 +98,9 @@ namespace Android.Runtime
         }
 
         /// <summary>Runs posted work until the queue is empty and stays empty while async handlers, filters or timers are still going (up to maxMs).</summary>
+        /// <summary>Async dialogs awaiting the user's answer (Acr.UserDialogs).</summary>
+        internal static int UserWaits;
+
         public static void Settle(int maxMs = 3000)
         {
             var end = DateTime.UtcNow.AddMilliseconds(maxMs);
@@ -108,7 +111,7 @@ namespace Android.Runtime
                 var left = (int)(end - DateTime.UtcNow).TotalMilliseconds;
                 if (left <= 0) return;
                 if (_queue.TryTake(out var next, Math.Min(left, Busy > 0 ? 100 : 300))) Run(next);
-                else if (Busy <= 0) return;   // only async methods waiting on something outside (camera, network): stop
+                else if (Busy <= 0 && (CameraOpen || UserWaits > 0)) return;   // async methods waiting on the user (camera, dialog): stop
             }
         }
 

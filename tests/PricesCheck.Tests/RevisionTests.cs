@@ -1,4 +1,3 @@
-extern alias syncserver;
 using System.Collections.Generic;
 using System.IO;
 using Device;
@@ -39,7 +38,7 @@ namespace PricesCheck.Tests
         {
             var serverData = TestPhone.NewFolder("server");
             var log = new StringWriter();
-            var server = syncserver::SyncServer.Server.Start(0, serverData, TextWriter.Synchronized(log));
+            var server = TestPhone.StartServer(serverData, TextWriter.Synchronized(log));
             var phone = TestPhone.LoggedIn(server);
 
             var list = phone.Run("start RevisionDocumensActivity");
