@@ -45,7 +45,7 @@ namespace Device
                 case "screen": case "quit": return;
                 case "tap":
                     {
-                        var v = Find(Arg(0));
+                        var v = Find(Arg(0), args.Length > 1 ? Num(1) : 0);
                         if (!v.Enabled) throw new ArgumentException(Arg(0) + " is disabled");
                         if (!v.PerformClick()) throw new ArgumentException(Arg(0) + " does nothing when tapped");
                         return;
@@ -120,19 +120,20 @@ namespace Device
         {
             if (v.Visibility != ViewStates.Visible) yield break;
             yield return v;
-            foreach (var c in v.DeviceChildren) foreach (var x in Visible(c)) yield return x;
+            foreach (var c in v.DeviceChildren.Concat(v.DeviceRows)) foreach (var x in Visible(c)) yield return x;
         }
 
-        static View Find(string idName)
+        /// <summary>The n-th visible view with that id (rows of a list each hold their own).</summary>
+        static View Find(string idName, int n = 0)
         {
             var all = Roots().SelectMany(r => Host.Top == null && r == null ? new View[0] : AllViews(r)).Where(v => Host.ResName(v.Id) == idName).ToList();
-            return all.FirstOrDefault(v => Visible(v.RootView).Contains(v))
+            return all.Where(v => Visible(v.RootView).Contains(v)).Skip(n).FirstOrDefault()
                 ?? (all.Count > 0 ? throw new ArgumentException(idName + " is not visible") : throw new ArgumentException(idName + " is not on the screen"));
         }
 
         static IEnumerable<View> Tree(View v) => new[] { v }.Concat(v is ViewGroup g ? Enumerable.Range(0, g.ChildCount).Select(g.GetChildAt).SelectMany(Tree) : new View[0]);
 
-        static IEnumerable<View> AllViews(View v) => new[] { v }.Concat(v.DeviceChildren.SelectMany(AllViews));
+        static IEnumerable<View> AllViews(View v) => new[] { v }.Concat(v.DeviceChildren.Concat(v.DeviceRows).SelectMany(AllViews));
 
         static void Any(Func<View, bool> act, string error)
         {

@@ -158,6 +158,8 @@ namespace Android.Views
         }
         /// <summary>Children the screen shows and commands reach (a pager: its current page only).</summary>
         internal virtual IEnumerable<View> DeviceChildren => Enumerable.Empty<View>();
+        /// <summary>Row views of a list: printed as row lines, but commands reach the views inside them.</summary>
+        internal virtual IEnumerable<View> DeviceRows => Enumerable.Empty<View>();
         /// <summary>Extra lines under the view: list rows, tabs, drawer items.</summary>
         internal virtual IEnumerable<string> DeviceLines() => Enumerable.Empty<string>();
         internal virtual bool DeviceItem(int row, bool longPress) => false;

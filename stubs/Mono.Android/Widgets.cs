@@ -343,6 +343,8 @@ namespace Android.Widget
         public void ClearChoices() => _checked.Clear();
         public void SetSelection(int position) { }
 
+        internal override IEnumerable<View> DeviceRows => Rows;
+
         internal IReadOnlyList<View> Rows
         {
             get

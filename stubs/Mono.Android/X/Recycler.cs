@@ -97,6 +97,7 @@ namespace AndroidX.RecyclerView.Widget
         }
 
         internal override IEnumerable<View> DeviceChildren => Enumerable.Empty<View>();
+        internal override IEnumerable<View> DeviceRows => _holders.Select(h => h.ItemView);
         internal override IEnumerable<string> DeviceLines() => _holders.Select((h, i) => $"[{i}] " + Summary(h.ItemView));
 
         internal override bool DeviceItem(int row, bool longPress)
