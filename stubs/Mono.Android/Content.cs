@@ -274,21 +274,9 @@ namespace Android.Net
         readonly string _s;
         Uri(string s) { _s = s; }
         public static Uri Parse(string s) => new Uri(s);
-        public static Uri FromFile(Java.IO.File file) => new Uri("file://" + file.AbsolutePath);
         public string Scheme => _s.Contains(':') ? _s.Substring(0, _s.IndexOf(':')) : null;
         public string Path => Scheme == "file" ? _s.Substring(7) : _s.Substring(_s.IndexOf(':') + 1);
         public override string ToString() => _s;
-    }
-}
-
-namespace Java.IO
-{
-    public class File : Java.Lang.Object
-    {
-        public File(string path) { AbsolutePath = path; }
-        public File(string dir, string name) { AbsolutePath = System.IO.Path.Combine(dir, name); }
-        public string AbsolutePath { get; }
-        public bool Exists() => System.IO.File.Exists(AbsolutePath) || Directory.Exists(AbsolutePath);
     }
 }
 
