@@ -116,6 +116,8 @@ namespace PricesCheck.BLL
 				record.MakerName = reader["maker_name"].ToString();
 				record.SiName = reader["si_name"].ToString();
 				record.NomenCode = Convert.ToInt32(reader["nomen_code"].ToString());
+				record.RealizationPrice = Convert.ToDecimal(reader["out_price"]);
+				record.PurchasePrice = Convert.ToDecimal(reader["purchase_price"]);
 			}
 			reader.Close();
 			return record;
