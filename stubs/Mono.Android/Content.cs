@@ -99,22 +99,13 @@ namespace Android.Content
     {
         ISharedPreferencesEditor PutString(string key, string value);
         ISharedPreferencesEditor PutBoolean(string key, bool value);
-        ISharedPreferencesEditor PutInt(string key, int value);
-        ISharedPreferencesEditor PutLong(string key, long value);
-        ISharedPreferencesEditor PutFloat(string key, float value);
-        ISharedPreferencesEditor Remove(string key);
-        ISharedPreferencesEditor Clear();
         bool Commit();
-        void Apply();
     }
 
     public interface ISharedPreferences
     {
         string GetString(string key, string defValue);
         bool GetBoolean(string key, bool defValue);
-        int GetInt(string key, int defValue);
-        long GetLong(string key, long defValue);
-        float GetFloat(string key, float defValue);
         bool Contains(string key);
         ISharedPreferencesEditor Edit();
         void RegisterOnSharedPreferenceChangeListener(ISharedPreferencesOnSharedPreferenceChangeListener listener);
@@ -147,45 +138,35 @@ namespace Android.Content
             {
                 var key = (string)e.Attribute("name");
                 var v = (string)e.Attribute("value");
-                _map[key] = e.Name.LocalName switch
-                {
-                    "string" => e.Value, "boolean" => bool.Parse(v), "int" => int.Parse(v), "long" => long.Parse(v),
-                    "float" => float.Parse(v, System.Globalization.CultureInfo.InvariantCulture), _ => e.Value
-                };
+                _map[key] = e.Name.LocalName == "boolean" ? bool.Parse(v) : e.Value;
             }
         }
 
         T Read<T>(string key, T def) { lock (_map) return _map.TryGetValue(key, out var v) ? v is T t ? t : throw new InvalidCastException($"{key} is not a {typeof(T).Name}") : def; }
         public string GetString(string key, string defValue) => Read(key, defValue);
         public bool GetBoolean(string key, bool defValue) => Read(key, defValue);
-        public int GetInt(string key, int defValue) => Read(key, defValue);
-        public long GetLong(string key, long defValue) => Read(key, defValue);
-        public float GetFloat(string key, float defValue) => Read(key, defValue);
         public bool Contains(string key) { lock (_map) return _map.ContainsKey(key); }
         public ISharedPreferencesEditor Edit() => new Editor(this);
         public void RegisterOnSharedPreferenceChangeListener(ISharedPreferencesOnSharedPreferenceChangeListener l) { if (!_listeners.Contains(l)) _listeners.Add(l); }
         public void UnregisterOnSharedPreferenceChangeListener(ISharedPreferencesOnSharedPreferenceChangeListener l) => _listeners.Remove(l);
 
-        void Apply(Dictionary<string, object> changes, bool clear)
+        void Apply(Dictionary<string, object> changes)
         {
             List<string> changed;
             lock (_map)
             {
-                if (clear) _map.Clear();
                 changed = new List<string>();   // as on Android, only keys whose value really changed are notified
                 foreach (var kv in changes)
                 {
-                    if (kv.Value == null ? !_map.Remove(kv.Key) : _map.TryGetValue(kv.Key, out var old) && old.Equals(kv.Value)) continue;
-                    if (kv.Value != null) _map[kv.Key] = kv.Value;
+                    if (_map.TryGetValue(kv.Key, out var old) && old.Equals(kv.Value)) continue;
+                    _map[kv.Key] = kv.Value;
                     changed.Add(kv.Key);
                 }
                 Directory.CreateDirectory(Path.GetDirectoryName(_file));
                 new XDocument(new XElement("map", _map.Select(kv => kv.Value switch
                 {
-                    string s => new XElement("string", new XAttribute("name", kv.Key), s),
                     bool b => new XElement("boolean", new XAttribute("name", kv.Key), new XAttribute("value", b ? "true" : "false")),
-                    float f => new XElement("float", new XAttribute("name", kv.Key), new XAttribute("value", f.ToString(System.Globalization.CultureInfo.InvariantCulture))),
-                    _ => new XElement(kv.Value is long ? "long" : "int", new XAttribute("name", kv.Key), new XAttribute("value", kv.Value))
+                    _ => new XElement("string", new XAttribute("name", kv.Key), kv.Value)
                 }))).Save(_file);
             }
             void Notify() { foreach (var k in changed) foreach (var l in _listeners.ToList()) l.OnSharedPreferenceChanged(this, k); }
@@ -196,18 +177,11 @@ namespace Android.Content
         {
             readonly SharedPreferences _p;
             readonly Dictionary<string, object> _changes = new();
-            bool _clear;
             public Editor(SharedPreferences p) { _p = p; }
             ISharedPreferencesEditor Put(string key, object value) { _changes[key] = value; return this; }
             public ISharedPreferencesEditor PutString(string key, string value) => Put(key, value);
             public ISharedPreferencesEditor PutBoolean(string key, bool value) => Put(key, value);
-            public ISharedPreferencesEditor PutInt(string key, int value) => Put(key, value);
-            public ISharedPreferencesEditor PutLong(string key, long value) => Put(key, value);
-            public ISharedPreferencesEditor PutFloat(string key, float value) => Put(key, value);
-            public ISharedPreferencesEditor Remove(string key) => Put(key, null);
-            public ISharedPreferencesEditor Clear() { _clear = true; return this; }
-            public bool Commit() { _p.Apply(_changes, _clear); return true; }
-            public void Apply() => _p.Apply(_changes, _clear);
+            public bool Commit() { _p.Apply(_changes); return true; }
         }
     }
 }
