@@ -1,4 +1,3 @@
-using System.IO;
 using System.Text.RegularExpressions;
 using Device;
 using Xunit;
@@ -23,8 +22,7 @@ namespace PricesCheck.Tests
         [Fact]
         public void DocumentWithTwoRivalsGetsAPricedRecordIsFixedAndUploadedWhileAHeaderWithNoRivalIsRefused()
         {
-            var log = new StringWriter();
-            var server = TestPhone.StartServer(null, TextWriter.Synchronized(log));
+            var server = TestPhone.StartServer(out var log);
             var phone = TestPhone.LoggedIn(server);
             phone.Run("start PsychologicalDocumensActivity");
 
@@ -69,8 +67,7 @@ namespace PricesCheck.Tests
         [Fact]
         public void ScannedGoodIsPricedOnceAndOnlyTheFixedDocumentIsUploadedAndLocked()
         {
-            var log = new StringWriter();
-            var server = TestPhone.StartServer(null, TextWriter.Synchronized(log));
+            var server = TestPhone.StartServer(out var log);
             var phone = TestPhone.LoggedIn(server);
             phone.Run("start PsychologicalDocumensActivity");
             NewDocument(phone, null, "Сільпо", "полиця");

@@ -1,5 +1,4 @@
 extern alias syncserver;
-using System.IO;
 using Xunit;
 using Server = syncserver::SyncServer.Server;
 
@@ -24,8 +23,7 @@ namespace PricesCheck.Tests
         [Fact]
         public void ScannedItemGetsItsQuantityAndTheClosedDocumentIsUploadedBySync()
         {
-            var log = new StringWriter();
-            var server = TestPhone.StartServer(log: TextWriter.Synchronized(log));
+            var server = TestPhone.StartServer(out var log);
             var phone = OpenNewDocument(server);
 
             var scanned = Scan(phone, "4820001000016");

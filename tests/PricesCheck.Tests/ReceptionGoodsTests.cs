@@ -1,4 +1,3 @@
-using System.IO;
 using Device;
 using Xunit;
 
@@ -28,8 +27,7 @@ namespace PricesCheck.Tests
         [Fact]
         public void AnInvoiceGetsALineWithinItsAutoOrderAndIsClosedAndUploaded()
         {
-            var log = new StringWriter();
-            var server = TestPhone.StartServer(log: TextWriter.Synchronized(log));
+            var server = TestPhone.StartServer(out var log);
             var phone = TestPhone.LoggedIn(server);
             phone.Run("tap cvReceptionGoods");
             Assert.Contains("Прихідна накладна №1", phone.Run("tap floatingActionButtonRC"));

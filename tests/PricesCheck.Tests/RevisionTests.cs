@@ -37,8 +37,7 @@ namespace PricesCheck.Tests
         public void PulledRevisionIsCountedOnTwoPlacesAndSentWhileALockedOneIsRefused()
         {
             var serverData = TestPhone.NewFolder("server");
-            var log = new StringWriter();
-            var server = TestPhone.StartServer(serverData, TextWriter.Synchronized(log));
+            var server = TestPhone.StartServer(out var log, serverData);
             var phone = TestPhone.LoggedIn(server);
 
             var list = phone.Run("start RevisionDocumensActivity");

@@ -26,7 +26,14 @@ namespace PricesCheck.Tests
 
         public static IConfiguration Configuration => TinyIoCContainer.Current.Resolve<IConfiguration>();
 
-        public static Server StartServer(string dataDir = null, TextWriter log = null) => Server.Start(0, dataDir ?? NewFolder("server"), log ?? TextWriter.Null);
+        public static Server StartServer(string dataDir = null) => Server.Start(0, dataDir ?? NewFolder("server"), TextWriter.Null);
+
+        /// <summary>A server whose printed lines (handshake, received rows) the test reads from log.</summary>
+        public static Server StartServer(out StringWriter log, string dataDir = null)
+        {
+            log = new StringWriter();
+            return Server.Start(0, dataDir ?? NewFolder("server"), TextWriter.Synchronized(log));
+        }
 
         /// <summary>A fresh install with permissions granted, pointed at the server and synced.</summary>
         public static Phone Synced(Server server)
