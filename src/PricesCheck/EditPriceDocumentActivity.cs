@@ -78,6 +78,7 @@ namespace PricesCheck
 
         public override bool OnPrepareOptionsMenu(IMenu menu)
         {
+            menu.Clear();
             MenuInflater.Inflate(Resource.Menu.Docutents_recs_menu, menu);
             return base.OnPrepareOptionsMenu(menu);
         }

@@ -104,8 +104,9 @@ namespace PricesCheck
 
         public override bool OnPrepareOptionsMenu(IMenu menu)
         {
-            // Inflating here runs on every menu preparation, so each call adds the menu items
-            // again to the menu passed in.
+            // Inflating here runs on every menu preparation, so the menu passed in is cleared
+            // first and its items are not added again.
+            menu.Clear();
             MenuInflater.Inflate(Resource.Menu.pricechecking_menu, menu);
             return base.OnPrepareOptionsMenu(menu);
         }

@@ -120,6 +120,7 @@ namespace PricesCheck
 
         public override bool OnPrepareOptionsMenu(IMenu menu)
         {
+            menu.Clear();
             MenuInflater.Inflate(Resource.Menu.main_menu_prechecks_document, menu);
             return base.OnPrepareOptionsMenu(menu);
         }

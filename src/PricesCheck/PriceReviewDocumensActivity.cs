@@ -94,6 +94,7 @@ namespace PricesCheck
 
         public override bool OnPrepareOptionsMenu(IMenu menu)
         {
+            menu.Clear();
             MenuInflater.Inflate(Resource.Menu.main_menu_price_documents, menu);
             return base.OnPrepareOptionsMenu(menu);
         }

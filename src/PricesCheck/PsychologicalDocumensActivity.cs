@@ -115,7 +115,8 @@ namespace PricesCheck
 
         public override bool OnPrepareOptionsMenu(IMenu menu)
         {
-            // Inflated on every prepare call, so the menu is built again each time it is prepared.
+            // Inflated on every prepare call, so the menu is cleared and built again each time it is prepared.
+            menu.Clear();
             MenuInflater.Inflate(Resource.Menu.DocumentPriceCollecting, menu);
             return base.OnPrepareOptionsMenu(menu);
         }

@@ -121,6 +121,7 @@ namespace PricesCheck
 
 		public override bool OnPrepareOptionsMenu(IMenu menu)
 		{
+			menu.Clear();
 			MenuInflater.Inflate(Resource.Menu.Help, menu);
 			return base.OnPrepareOptionsMenu(menu);
 		}

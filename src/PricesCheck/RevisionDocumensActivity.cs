@@ -129,6 +129,7 @@ namespace PricesCheck
         /// </summary>
         public override bool OnPrepareOptionsMenu(IMenu menu)
         {
+            menu.Clear();
             MenuInflater.Inflate(Resource.Menu.RevisionDocumentsAcivity, menu);
 
             return base.OnPrepareOptionsMenu(menu);

@@ -103,7 +103,7 @@ namespace Android.App
         public virtual bool OnCreateOptionsMenu(IMenu menu) => true;
         public virtual bool OnPrepareOptionsMenu(IMenu menu) => true;
         public virtual bool OnOptionsItemSelected(IMenuItem item) => false;
-        public void InvalidateOptionsMenu() { }
+        public void InvalidateOptionsMenu() => _optionsMenu = null;
 
         internal void PerformCreate() { State = "created"; OnCreate(null); }
         internal void PerformStart()
@@ -123,11 +123,15 @@ namespace Android.App
         }
         internal void DeliverResult(int requestCode, Result resultCode, Intent data) => OnActivityResult(requestCode, resultCode, data);
 
-        /// <summary>The options menu as it shows now: OnCreateOptionsMenu then OnPrepareOptionsMenu on a fresh menu; null when hidden.</summary>
+        Android.Views.Menu _optionsMenu;
+        bool _optionsMenuCreated;
+
+        /// <summary>The options menu as it shows now: OnCreateOptionsMenu once (again after InvalidateOptionsMenu),
+        /// then OnPrepareOptionsMenu on the same menu each time it shows, as Android does; null when hidden.</summary>
         internal Android.Views.Menu OptionsMenu()
         {
-            var m = new Android.Views.Menu();
-            return OnCreateOptionsMenu(m) && OnPrepareOptionsMenu(m) ? m : null;
+            if (_optionsMenu == null) _optionsMenuCreated = OnCreateOptionsMenu(_optionsMenu = new Android.Views.Menu());
+            return _optionsMenuCreated && OnPrepareOptionsMenu(_optionsMenu) ? _optionsMenu : null;
         }
 
         public ActionMode StartActionMode(ActionMode.ICallback callback)

@@ -42,6 +42,7 @@ namespace PricesCheck.UIL
 		/// </summary>
 		public override bool OnPrepareOptionsMenu(IMenu menu)
 		{
+			menu.Clear();
 			MenuInflater.Inflate(Resource.Menu.defaultmenu, menu);
 			return base.OnPrepareOptionsMenu(menu);
 		}

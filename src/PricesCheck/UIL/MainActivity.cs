@@ -582,6 +582,7 @@ namespace PricesCheck.UIL
 
         public override bool OnPrepareOptionsMenu(IMenu menu)
         {
+            menu.Clear();
             MenuInflater.Inflate(Resource.Menu.main_menu, menu);
             return base.OnPrepareOptionsMenu(menu);
         }

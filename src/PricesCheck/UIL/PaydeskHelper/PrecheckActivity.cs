@@ -125,6 +125,7 @@ namespace PricesCheck.UIL.PaydeskHelper
 
     public override bool OnPrepareOptionsMenu(IMenu menu)
     {
+      menu.Clear();
       MenuInflater.Inflate(Resource.Menu.menu_with_help, menu);
       return base.OnPrepareOptionsMenu(menu);
     }
