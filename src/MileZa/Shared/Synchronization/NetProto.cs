@@ -21,7 +21,7 @@ namespace MileZa.Shared.Synchronization
 		{
 			IPEndPoint ipEndPoint;
 			Socket socket;
-			if (sock != null && sock.Connected == true)
+			if (sock != null)
 			{
 				sock.Close();
 			}
@@ -30,7 +30,15 @@ namespace MileZa.Shared.Synchronization
 
 			ipEndPoint = new IPEndPoint(IPAddress.Parse(name), port);
 			socket = new Socket(ipEndPoint.AddressFamily, SocketType.Stream, ProtocolType.Tcp);
-			socket.Connect(ipEndPoint);
+			try
+			{
+				socket.Connect(ipEndPoint);
+			}
+			catch
+			{
+				socket.Close();
+				throw;
+			}
 
 			if (socket.Connected)
 			{
@@ -65,15 +73,11 @@ namespace MileZa.Shared.Synchronization
 				throw new ApplicationException("RecvByte error: " + s.ToString());
 			}
 		}
-		/// <summary>
-		/// A single Receive may return fewer than 4 bytes; this then returns 0 instead of reading
-		/// on like RecvUInt32.
-		/// </summary>
 		public int RecvInt(ref int value)
 		{
 			byte[] inp_bufer = new byte[4];
 
-			if (sock.Receive(inp_bufer, 4, 0) == 4)
+			if (RecvVar(inp_bufer, 4) == 4)
 			{
 				if (!BitConverter.IsLittleEndian)
 					Array.Reverse(inp_bufer);
@@ -292,9 +296,6 @@ namespace MileZa.Shared.Synchronization
 			}
 			return 254;
 		}
-		/// <summary>
-		/// The server's reply byte is read but 0 is returned whenever the exchange completes.
-		/// </summary>
 		public byte FileUnpack(String remoteSrcFile, String remoteDstDir)
 		{
 			byte server_singnal = 0;
@@ -302,7 +303,7 @@ namespace MileZa.Shared.Synchronization
 				SendVar(System.Text.Encoding.ASCII.GetBytes(remoteSrcFile), remoteSrcFile.Length) > 0 &&
 				SendVar(System.Text.Encoding.ASCII.GetBytes(remoteDstDir), remoteDstDir.Length) > 0 &&
 				RecvByte(ref server_singnal) > 0)
-				return 0;
+				return server_singnal;
 			return 254;
 		}
 		public byte FilePack(String remoteSrcFile, String remoteDstFile)
@@ -312,7 +313,7 @@ namespace MileZa.Shared.Synchronization
 				SendVar(System.Text.Encoding.ASCII.GetBytes(remoteSrcFile), remoteSrcFile.Length) > 0 &&
 				SendVar(System.Text.Encoding.ASCII.GetBytes(remoteDstFile), remoteDstFile.Length) > 0 &&
 				RecvByte(ref server_singnal) > 0)
-				return 0;
+				return server_singnal;
 			return 254;
 		}
 

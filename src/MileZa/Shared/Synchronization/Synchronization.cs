@@ -529,10 +529,10 @@ namespace MileZa.Shared.Synchronization
 
         void Download()
         {
-            DbCommand InsertCmd = DBConnection.CreateCommand();
+            using DbCommand InsertCmd = DBConnection.CreateCommand();
             InsertCmd.Transaction = _transaction;
 
-            DbCommand UpdateCmd = DBConnection.CreateCommand();
+            using DbCommand UpdateCmd = DBConnection.CreateCommand();
             UpdateCmd.Transaction = _transaction;
 
             OnExecuteInformation("Завантаження опцій", 12);
@@ -1036,9 +1036,6 @@ namespace MileZa.Shared.Synchronization
 
                 InsertCmd.Parameters.Clear();
             }
-
-            InsertCmd.Dispose();
-            UpdateCmd.Dispose();
         }
 
         void DownloadTable(DbCommand InsertCmd, DbCommand UpdateCmd)
@@ -1173,10 +1170,10 @@ namespace MileZa.Shared.Synchronization
         {
             DbParameter p;
 
-            DbCommand SelectCmd = DBConnection.CreateCommand();
+            using DbCommand SelectCmd = DBConnection.CreateCommand();
             SelectCmd.Transaction = _transaction;
 
-            DbCommand UpdateCmd = DBConnection.CreateCommand();
+            using DbCommand UpdateCmd = DBConnection.CreateCommand();
             UpdateCmd.Transaction = _transaction;
 
             if (this.SyncType == SyncType.Full)
@@ -1472,7 +1469,7 @@ namespace MileZa.Shared.Synchronization
 
         void FillPacketFields(NetPacket packet, DbDataReader reader)
         {
-            for (int i = 0; i < reader.FieldCount; i++)
+            for (int i = 0, f = 0; i < reader.FieldCount; i++)
             {
                 switch (Type.GetTypeCode(reader.GetFieldType(i)))
                 {
@@ -1480,27 +1477,27 @@ namespace MileZa.Shared.Synchronization
                         continue;
                     case System.TypeCode.Int32:
                         {
-                            ((TInt32)packet.mData[i]).mValue = reader.GetInt32(i);
+                            ((TInt32)packet.mData[f++]).mValue = reader.GetInt32(i);
                         }
                         continue;
                     case System.TypeCode.Int64:
                         {
-                            ((TInt32)packet.mData[i]).mValue = reader.GetInt32(i);
+                            ((TInt32)packet.mData[f++]).mValue = reader.GetInt32(i);
                         }
                         continue;
                     case System.TypeCode.Double:
                         {
-                            ((TDouble)packet.mData[i]).mValue = reader.GetDouble(i);
+                            ((TDouble)packet.mData[f++]).mValue = reader.GetDouble(i);
                         }
                         continue;
                     case System.TypeCode.String:
                         {
-                            ((TString)packet.mData[i]).mValue = reader.GetString(i);
+                            ((TString)packet.mData[f++]).mValue = reader.GetString(i);
                         }
                         continue;
                     case System.TypeCode.DateTime:
                         {
-                            ((TTimestamp)packet.mData[i]).mValue = reader.GetDateTime(i);
+                            ((TTimestamp)packet.mData[f++]).mValue = reader.GetDateTime(i);
                         }
                         continue;
                 }
