@@ -1,3 +1,4 @@
+using System.Threading.Tasks;
 using PricesCheck.BLL;
 using Xunit;
 
@@ -28,6 +29,16 @@ namespace PricesCheck.Tests
             Assert.Equal(20, logic.GetOrderMaxCount(100, 2));
             Assert.Equal(14, logic.GetOrderMaxCount(100, 3));
             Assert.Equal(6, logic.GetOrderMaxCount(100, 4));
+        }
+
+        [Fact]
+        public async Task ReceptionRecordsKeepAWeighedFractionalCount()
+        {
+            TestPhone.Start().Run("dialog positive");
+            Execute(@"insert into nomens(nomen_id, nomen_name, is_weight, nomen_code) values(1, 'weighed', 1, 221001);
+                insert into docrec(local_docrec_id, local_doc_id, nomen_id, kilk) values(1, 1, 1, 2.5);");
+            var records = await new BusinessLogicLayer().GetReceptionGoodsRecordsAsync(1);
+            Assert.Equal(2.5, Assert.Single(records).Kilk);
         }
 
         [Fact]

@@ -404,8 +404,7 @@ namespace PricesCheck.BLL
         {
             DbDataReader reader = _dataAccess.GetRevisionRecord(nomenId, revisionId, revisionPlaceId);
             RevisionRecord record = new RevisionRecord();
-            // HasRows is checked, but Read is never called before the columns are read.
-            if (reader.HasRows)
+            if (reader.Read())
             {
                 record.NewKilk = Convert.ToDouble(reader["new_kilk"]);
                 record.RevPlaceId = Convert.ToInt32(reader["rev_place_id"]);
@@ -488,7 +487,7 @@ namespace PricesCheck.BLL
                 {
                     LocalDocRecID = Convert.ToInt32(reader["local_docrec_id"]),
                     NomenId = Convert.ToInt32(reader["nomen_id"]),
-                    Kilk = Convert.ToInt32(reader["kilk"]),
+                    Kilk = Convert.ToDouble(reader["kilk"]),
                     NomenName = reader["nomen_name"].ToString(),
                     MakerName = reader["maker_name"].ToString(),
                     SiName = reader["si_name"].ToString(),
@@ -516,6 +515,7 @@ namespace PricesCheck.BLL
                                       reader["user_second_name"].ToString();
                 _configuration.UserLogin = reader["user_login"].ToString();
 			}
+            reader.Close();
 
             return userId;
         }
@@ -598,7 +598,7 @@ namespace PricesCheck.BLL
                 resultList.Add(item);
             }
 
-            // This reader is not closed here, unlike the list methods above.
+            reader.Close();
             return resultList;
         }
 
@@ -623,6 +623,7 @@ namespace PricesCheck.BLL
                 resultList.Add(item);
             }
 
+            reader.Close();
             return resultList;
         }
 
@@ -642,6 +643,7 @@ namespace PricesCheck.BLL
                 resultList.Add(item);
             }
 
+            reader.Close();
             return resultList;
         }
 
@@ -660,6 +662,7 @@ namespace PricesCheck.BLL
                 resultList.Add(item);
             }
 
+            reader.Close();
             return resultList;
         }
 
@@ -680,6 +683,7 @@ namespace PricesCheck.BLL
                     OutPrice= Convert.ToDecimal(reader["out_price"]),
                 };
             }
+            reader.Close();
             return item;
         }
 
@@ -694,6 +698,7 @@ namespace PricesCheck.BLL
             {
                 nomenId = Convert.ToInt32(reader["nomen_id"]);
             }
+            reader.Close();
             return nomenId;
         }
 	}
