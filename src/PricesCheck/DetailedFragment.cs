@@ -243,6 +243,7 @@ namespace PricesCheck
         private async void ScanButtonClick(object sender, EventArgs e)
         {
             var result = await ScanAsync();
+            if (string.IsNullOrEmpty(result)) return;
             SearchNomen(result);
 
         }
@@ -261,6 +262,7 @@ namespace PricesCheck
                     {
 
                         MediaPlayer player = new MediaPlayer();
+                        player.Completion += (s, e) => player.Release();
                         player.SetDataSource(_configuration.FullPathScannerSound);
                         player.Prepare();
                         player.Start();
@@ -293,7 +295,7 @@ namespace PricesCheck
 
             var scanResult = await scanner.Scan();
 
-            // A cancelled scan gives an empty string, which is still passed to SearchNomen.
+            // A cancelled scan gives an empty string, which ScanButtonClick does not search.
             return scanResult != null ? scanResult.ToString() : "";
         }
 
@@ -486,7 +488,7 @@ namespace PricesCheck
         {
             bool exists = false;
             int rec_id = 0;
-            int rec_kilk = 0;
+            double rec_kilk = 0;
             cmd = _dataAccess.DbConnection.CreateCommand();
             // Rows come newest id first, so after the loop rec_id and rec_kilk hold the row with
             // the lowest local_docrec_id. Only that row is replaced. Any other rows for the same
@@ -494,16 +496,16 @@ namespace PricesCheck
             cmd.CommandText = "select local_docrec_id, coalesce(kilk, 0) as kilk from docrec where local_doc_id = @local_doc_id and nomen_id = @nomen_id order by local_docrec_id desc";
             cmd.Parameters.AddWithValue("@local_doc_id", _localDocumentId);
             cmd.Parameters.AddWithValue("@nomen_id", nomenID);
-            var reader = cmd.ExecuteReader();
+            using var reader = cmd.ExecuteReader();
             while (reader.Read())
             {
                 rec_id = Convert.ToInt32(reader["local_docrec_id"]);
-                // Convert.ToInt32 rounds a fractional kilk to the nearest integer, with halves
-                // going to even, e.g. 2.5 becomes 2 and 3.5 becomes 4.
-                rec_kilk = Convert.ToInt32(reader["kilk"]);
+                // A fractional kilk, e.g. 2.5, is kept as it is.
+                rec_kilk = Convert.ToDouble(reader["kilk"]);
                 exists = true;
             }
             reader.Close();
+            cmd.Dispose();
             // A new line starts at quantity 0. An existing line is deleted and added again with
             // its current quantity.
             if (!exists)

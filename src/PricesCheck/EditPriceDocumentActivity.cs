@@ -556,6 +556,7 @@ namespace PricesCheck
                         if (_configuration.ScanSound)
                         {
                             Android.Media.MediaPlayer player = new Android.Media.MediaPlayer();
+                            player.Completion += (s, e) => player.Release();
                             player.SetDataSource(_configuration.FullPathScannerSound);
                             player.Prepare();
                             player.Start();

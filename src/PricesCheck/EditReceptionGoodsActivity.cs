@@ -22,6 +22,9 @@ namespace PricesCheck
 		{
 			base.OnCreate(savedInstanceState);
 			SetContentView(Resource.Layout.teste);
+			// A recreated activity gets its header fragment back from the fragment manager.
+			if (savedInstanceState != null)
+				return;
 			// A missing DocumentID extra defaults to 0, which makes the fragment create a new
 			// document.
 			_headerFragment = new HeaderFragment(Intent.GetIntExtra("DocumentID", 0));

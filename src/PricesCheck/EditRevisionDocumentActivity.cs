@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Threading.Tasks;
 using System.Linq;
 using Android.App;
@@ -426,7 +427,7 @@ namespace PricesCheck
             // searchedRecord.
             searchedRecord = new RevisionRecord() { QuantityFromBarcode = 1 };
 
-            var command = _dataAccess.DbConnection.CreateCommand();
+            using var command = _dataAccess.DbConnection.CreateCommand();
             var existObj = false;
 
             if (string.IsNullOrEmpty(keyword))
@@ -441,9 +442,9 @@ namespace PricesCheck
                 var startBarCode = keyword.Substring(0, 2);
                 // Prefixes 22 and 28 mark weighed-goods codes: characters 0–5 are the item code
                 // and 7–11 are the weight in grams. For example, 2212345012504 gives code 221234
-                // and weight 01250, so 1.25. Codes shorter than 12 characters make Substring(7, 5)
-                // throw.
-                if (startBarCode == "22" || startBarCode == "28")
+                // and weight 01250, so 1.25. Codes shorter than 12 characters hold no weight and
+                // are looked up as barcodes.
+                if ((startBarCode == "22" || startBarCode == "28") && keyword.Length >= 12)
                 {
                     searchedRecord.NomenCode = keyword.Substring(0, 6);
                     var quantity = Convert.ToDouble(keyword.Substring(7, 5));
@@ -476,7 +477,7 @@ namespace PricesCheck
                 command.Parameters.AddWithValue("@revision_id", documentId);
             }
 
-            var reader = command.ExecuteReader();
+            using var reader = command.ExecuteReader();
             // When several rows match, for example several places or barcodes, the last row read
             // is kept.
             while (reader.Read())
@@ -497,6 +498,7 @@ namespace PricesCheck
                 if (!_configuration.BluetoothScan && _configuration.ScanSound)
                 {
                     var player = new MediaPlayer();
+                    player.Completion += (s, e) => player.Release();
                     player.SetDataSource(_configuration.FullPathScannerSound);
                     player.Prepare();
                     player.Start();
@@ -578,10 +580,9 @@ namespace PricesCheck
                 e.Handled = false;
                 if (e.Event.Action == KeyEventActions.Down && e.KeyCode == Keycode.Enter)
                 {
-                    // Dots are swapped for commas so that parsing works under the device's
-                    // culture, where a comma is the decimal separator. Unparsable input saves an
-                    // addition of 0.
-                    count = double.TryParse(editTextCount.Text.Replace(".", ","), out count)
+                    // Commas are swapped for dots and parsed invariantly, so either separator
+                    // works whatever the device's culture. Unparsable input saves an addition of 0.
+                    count = double.TryParse(editTextCount.Text.Replace(",", "."), NumberStyles.Float, CultureInfo.InvariantCulture, out count)
                         ? count
                         : 0;
 
@@ -603,7 +604,7 @@ namespace PricesCheck
             alertbuilder.SetCancelable(false)
                 .SetPositiveButton("Зберегти", (c, e) =>
                 {
-                    count = double.TryParse(editTextCount.Text.Replace(".", ","), out count)
+                    count = double.TryParse(editTextCount.Text.Replace(",", "."), NumberStyles.Float, CultureInfo.InvariantCulture, out count)
                         ? count
                         : 0;
 

@@ -65,11 +65,12 @@ namespace PricesCheck
 		}
 
 		/// <summary>
-		/// Always passes, so moving to the lines tab is never blocked.
+		/// Passes when the invoice date parses, so SaveData can convert it; otherwise the header
+		/// stays shown.
 		/// </summary>
 		bool Validation()
 		{
-			bool valid = true;
+			bool valid = DateTime.TryParse(editTextInvoiceDate.Text, out _);
 			return valid;
 		}
 
@@ -228,14 +229,14 @@ namespace PricesCheck
 		void InvoiceDateSelectClick(object sender, EventArgs e)
 		{
 			DateTime parsedDate;
-			// An empty field opens the picker on today.
+			// An empty or unparsable field opens the picker on today.
 			if (editTextInvoiceDate.Text == "")
 			{
 				parsedDate = System.DateTime.Today;
 			}
 			else
 			{
-				parsedDate = Convert.ToDateTime(editTextInvoiceDate.Text);
+				parsedDate = DateTime.TryParse(editTextInvoiceDate.Text, out var typedDate) ? typedDate : System.DateTime.Today;
 			}
 
 			System.DateTime time = parsedDate;
@@ -250,8 +251,8 @@ namespace PricesCheck
 		}
 
 		/// <summary>
-		/// Writes each header field separately; the date text must parse with Convert.ToDateTime or
-		/// this throws.
+		/// Writes each header field separately; callers run Validation first, so the date text
+		/// parses with Convert.ToDateTime.
 		/// </summary>
 		void SaveData()
 		{

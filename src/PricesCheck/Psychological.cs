@@ -35,7 +35,8 @@ namespace PricesCheck
 
         /// <summary>
         /// Returns one result per failed check; an empty list means the document passed. A null and
-        /// an empty string both count as "not given".
+        /// an empty string both count as "not given", and so does a monitoring type below 0 (no
+        /// spinner entry chosen).
         /// </summary>
         public IEnumerable<ValidationResult> Validate(ValidationContext validationContext)
         {
@@ -53,7 +54,7 @@ namespace PricesCheck
                 results.Add(new ValidationResult("Не вказано конкурент 2"));
             }
 
-            if (string.IsNullOrEmpty(this.Rival2))
+            if (this.MonitoringType < 0)
             {
                 results.Add(new ValidationResult("Не вказано тип моніторингу"));
             }

@@ -208,10 +208,11 @@ namespace PricesCheck
             if (nomen != null)
             {
                 // The beep plays only for camera scans and only when sound is on. A new player is
-                // created for each hit.
+                // created for each hit and released once it has played.
                 if (_configuration.BluetoothScan == false && _configuration.ScanSound == true)
                 {
                     var scannerSound = new Android.Media.MediaPlayer();
+                    scannerSound.Completion += (s, e) => scannerSound.Release();
                     scannerSound.SetDataSource(_configuration.FullPathScannerSound);
                     scannerSound.Prepare();
                     scannerSound.Start();

@@ -82,11 +82,13 @@ namespace Android.Graphics.Drawables
 
 namespace Android.Media
 {
-    /// <summary>Plays nothing, but wants an existing file and the prepare/start order; each start is printed as "sound: FILE".</summary>
+    /// <summary>Plays nothing, but wants an existing file and the prepare/start order; each start is printed as "sound: FILE",
+    /// and Completion follows on the UI thread once it has played.</summary>
     public class MediaPlayer : Java.Lang.Object
     {
         string _source;
         bool _prepared;
+        public event EventHandler Completion;
         public void SetDataSource(string path)
         {
             if (!File.Exists(path)) throw new Java.IO.IOException("setDataSource failed: " + path);
@@ -97,6 +99,7 @@ namespace Android.Media
         {
             if (!_prepared) throw new Java.Lang.IllegalStateException("start called in state 1");
             if (Host.OnUiThread) Host.Events.Add("sound: " + Path.GetFileName(_source)); else Host.Post(() => Host.Events.Add("sound: " + Path.GetFileName(_source)));
+            Host.Post(() => Completion?.Invoke(this, EventArgs.Empty));
         }
         public void Stop() { }
         public void Release() { _prepared = false; }

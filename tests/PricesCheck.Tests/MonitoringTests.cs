@@ -1,3 +1,4 @@
+using System.Linq;
 using System.Text.RegularExpressions;
 using Device;
 using Xunit;
@@ -62,6 +63,15 @@ namespace PricesCheck.Tests
             // the row now carries the server's number (1), not the local one (2), and the sent mark
             Assert.Contains("[0] [img=FromBase] · Документ №1 - АТБ | Сільпо", phone.Run("start PsychologicalDocumensActivity"));
             server.Stop();
+        }
+
+        [Fact]
+        public void ValidationNamesEachMissingFieldOnce()
+        {
+            var oneRival = new Psychological { Rival1 = "АТБ", Rival2 = "", MonitoringType = 1 };
+            Assert.Equal(new[] { "Не вказано конкурент 2" }, oneRival.Validate(null).Select(r => r.ErrorMessage));
+            var noType = new Psychological { Rival1 = "АТБ", Rival2 = "Сільпо", MonitoringType = -1 };
+            Assert.Equal(new[] { "Не вказано тип моніторингу" }, noType.Validate(null).Select(r => r.ErrorMessage));
         }
 
         [Fact]

@@ -90,6 +90,34 @@ namespace PricesCheck.Tests
         }
 
         [Fact]
+        public void AnUnparsableDateKeepsTheHeaderAndARescanKeepsAFractionalQuantity()
+        {
+            var server = TestPhone.StartServer();
+            var phone = TestPhone.LoggedIn(server);
+            phone.Run("tap cvReceptionGoods");
+            phone.Run("tap floatingActionButtonRC");
+            phone.Run("select spinnerTo 1");
+            phone.Run("select spinnerClient 1");
+            phone.Run("text editTextInvoiceDate abc");
+            Assert.Contains("date: " + System.DateTime.Today.ToString("yyyy-MM-dd"), phone.Run("tap editTextInvoiceDateSelect"));
+            phone.Run("dialog negative");
+            phone.Run("text editTextInvoiceDate ");
+            var header = phone.Run("tap buttonNext");
+            Assert.DoesNotContain("error:", header);
+            Assert.Contains("buttonNext", header);
+
+            phone.Run("text editTextInvoiceDate 01.12.2026");
+            phone.Run("tap buttonNext");
+            phone.Run("tap buttonScan");
+            phone.Run("scan " + Bread);
+            Count(phone, "2.5");
+            phone.Run("tap buttonScan");
+            phone.Run("scan " + Bread);
+            Assert.Contains("100002 · 2,5 шт", phone.Run("dialog negative"));
+            server.Stop();
+        }
+
+        [Fact]
         public void AnIncompleteInvoiceCannotBeClosedButCanBeDeleted()
         {
             var server = TestPhone.StartServer();

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using Device;
 using Microsoft.Data.Sqlite;
@@ -70,6 +71,23 @@ namespace PricesCheck.Tests
             phone.Run("dialog positive");
             phone.Run("back");
             Assert.Contains("Щоб отримати доступ до платного контенту потрібно придбати ліцензію", phone.Run("tap cvRevisions"));
+            server.Stop();
+        }
+
+        [Fact]
+        public void AShortCodeStartingWith22IsSearchedAsABarcodeAndADotDecimalCountsUnderADotCulture()
+        {
+            var server = TestPhone.StartServer();
+            var phone = TestPhone.LoggedIn(server);
+            phone.Run("start RevisionDocumensActivity");
+            phone.Run("item RevisionDocumentsList 0");
+            phone.Run("tap buttonScan");
+            var shortCode = phone.Run("scan 22123456");
+            Assert.DoesNotContain("CRASH", shortCode);
+            Assert.Contains("Товар не знайдено", shortCode);
+
+            CultureInfo.CurrentCulture = new CultureInfo("en-US"); // a device whose decimal separator is a dot
+            Assert.Contains("100001 · 1.500 шт", Count(phone, Milk, "1.5", 1));
             server.Stop();
         }
 

@@ -261,6 +261,7 @@ namespace PricesCheck.UIL.PaydeskHelper
         if(!_configuration.BluetoothScan && _configuration.ScanSound)
         {
           var mPlayer = new MediaPlayer();
+          mPlayer.Completion += (s, e) => mPlayer.Release();
           mPlayer.SetDataSource(_configuration.FullPathScannerSound);
           mPlayer.Prepare();
           mPlayer.Start();
