@@ -180,17 +180,24 @@ namespace PricesCheck
                 barcodes.Remove(barcodes.LastOrDefault());
 
                 var records = new List<PrecheckRecordModel>();
-                foreach (var item in barcodes)
+                try
                 {
-                    // A field without '-' or with a non-numeric part throws here. The throw
-                    // happens before anything is saved, but the exception leaves this async void
-                    // method.
-                    var itemData = item.Split('-');
-                    records.Add(new PrecheckRecordModel()
+                    foreach (var item in barcodes)
                     {
-                        W3NomenId = int.Parse(itemData[0]),
-                        OrderedCount = Double.Parse(itemData[1].Replace(",", "."), CultureInfo.InvariantCulture)
-                    });
+                        // A field without '-' or with a non-numeric part throws here, before
+                        // anything is saved, so a malformed code creates no pre-order.
+                        var itemData = item.Split('-');
+                        records.Add(new PrecheckRecordModel()
+                        {
+                            W3NomenId = int.Parse(itemData[0]),
+                            OrderedCount = Double.Parse(itemData[1].Replace(",", "."), CultureInfo.InvariantCulture)
+                        });
+                    }
+                }
+                catch (Exception)
+                {
+                    Toast.MakeText(this, "Невірний формат штрих-коду", ToastLength.Long).Show();
+                    return;
                 }
 
 
@@ -263,11 +270,13 @@ namespace PricesCheck
                     .Inflate(Resource.Layout.orderTypePopup, null);
                 var alertbuilder = new AlertDialog.Builder(this);
                 alertbuilder.SetView(promptsView);
+                AlertDialog alertDialog = null;
 
                 var storePayDeskButton = promptsView.FindViewById<Button>(Resource.Id.payDeskButton);
                 var internetMagazineButton = promptsView.FindViewById<Button>(Resource.Id.internetMagazineButton);
                 storePayDeskButton.Click += (c, e) =>
                 {
+                    alertDialog.Dismiss();
                     GenerateForPaydesk(document);
                     CloseActionMode();
                     alertbuilder.Dispose();
@@ -275,6 +284,7 @@ namespace PricesCheck
 
                 internetMagazineButton.Click += (c, e) =>
                 {
+                    alertDialog.Dismiss();
                     GenerateForInternetStore(document);
                     CloseActionMode();
                     alertbuilder.Dispose();
@@ -290,7 +300,7 @@ namespace PricesCheck
                     return;
                 });
 
-                var alertDialog = alertbuilder.Create();
+                alertDialog = alertbuilder.Create();
                 alertDialog.Show();
             }
         }

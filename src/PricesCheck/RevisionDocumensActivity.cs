@@ -73,7 +73,7 @@ namespace PricesCheck
             actionMode = StartActionMode(this);
         }
 
-        void RevisionsListViewItemClick(object sender, AdapterView.ItemClickEventArgs e)
+        async void RevisionsListViewItemClick(object sender, AdapterView.ItemClickEventArgs e)
         {
             // A normal click while the action mode is open only cancels the selection and never
             // opens or syncs a document.
@@ -91,9 +91,16 @@ namespace PricesCheck
             }
             if (_revisionsList[e.Position].Take == 0)
             {
-                // Take 0 means the document is not yet pulled: it is synced (without closing) on
-                // the UI thread, then the list is reloaded so later checks see the new state.
-                new MileZa.Shared.Synchronization.Synchronization(_configuration) { target_revision_id = _revisionsList[e.Position].RevisionID, target_revision_close = false, SyncType = MileZa.Shared.Enums.SyncType.Revision }.Execute();
+                // Take 0 means the document is not yet pulled: it is synced (without closing) off
+                // the UI thread behind a progress dialog, then the list is reloaded so later checks
+                // see the new state.
+                ProgressDialog progressDialog = new ProgressDialog(this);
+                progressDialog.Indeterminate = true;
+                progressDialog.SetMessage("Триває завантаження...");
+                progressDialog.SetCancelable(false);
+                progressDialog.Show();
+                await System.Threading.Tasks.Task.Run(() => new MileZa.Shared.Synchronization.Synchronization(_configuration) { target_revision_id = _revisionsList[e.Position].RevisionID, target_revision_close = false, SyncType = MileZa.Shared.Enums.SyncType.Revision }.Execute());
+                progressDialog.Dismiss();
                 RefreshDic();
             }
 

@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text;
@@ -18,6 +19,8 @@ namespace PricesCheck.Tests
             var phone = TestPhone.LoggedIn(server);
             phone.Run("start PrechecksActivity");
             phone.Run("menu BarcodePrecheck");
+            Assert.Contains("toast: Невірний формат штрих-коду", phone.Run("scan AB;5004;"));
+            phone.Run("menu BarcodePrecheck");
             Assert.Contains("[0] [img=unposted] · Замовлення №AB", phone.Run("scan AB;5004-1,5;5001-2;"));
 
             var order = phone.Run("item ExciseStampsListView 0");
@@ -33,8 +36,21 @@ namespace PricesCheck.Tests
             Assert.Contains("Сума: 65,00 грн", prepared);
             phone.Run("scan 2210010015006");
             phone.Run("tap scanButton");
+            // a phone whose decimal separator is a dot, as when the app comes back straight to this screen
+            CultureInfo.CurrentCulture = new CultureInfo("en-US");
             phone.Run("text countEdit 1,5");
-            Assert.Contains("Сума: 498,50 грн", phone.Run("dialog positive"));
+            Assert.Contains("Сума: 498.50 грн", phone.Run("dialog positive"));
+            CultureInfo.CurrentCulture = new CultureInfo("uk-UA");
+
+            // replace chosen, the search closed without a pick: a later scan deletes no line
+            phone.Run("long listView 0");
+            phone.Run("menu menu_delete");
+            phone.Run("dialog negative");
+            phone.Run("scan 4820001000016");
+            phone.Run("tap scanButton");
+            var kept = phone.Run("dialog negative");
+            Assert.Contains("Сир Гауда ваговий", kept);
+            Assert.Contains("Молоко 2,5% 900 г", kept);
 
             phone.Run("back");
             phone.Run("long ExciseStampsListView 0");
@@ -57,13 +73,17 @@ namespace PricesCheck.Tests
             phone.Run("tap scanButton");
             phone.Run("scan 2210010012506");
             phone.Run("tap scanButton");
+            phone.Run("scan 2210010005006");
+            phone.Run("tap scanButton");
+            phone.Run("scan 22100100");
+            Assert.Contains("toast: Товар не знайдено", phone.Run("tap scanButton"));
             phone.Run("scan 4820009999999");
             var bill = phone.Run("tap scanButton");
             Assert.Contains("[0] Молоко 2,5% 900 г · 100001 · 32,50 грн · Кількість: 2 шт", bill);
-            Assert.Contains("[1] Сир Гауда ваговий · 221001 · 289,00 грн · Кількість: 1,25 кг", bill);
+            Assert.Contains("[1] Сир Гауда ваговий · 221001 · 289,00 грн · Кількість: 1,75 кг", bill);
             Assert.DoesNotContain("[2]", bill);
             Assert.Contains("toast: Товар не знайдено", bill);
-            Assert.Contains("Сума: 426,25 грн", bill);
+            Assert.Contains("Сума: 570,75 грн", bill);
             phone.Run("tap searchButton");
             phone.Run("text search_input Печиво");
             Assert.Contains("[2] Печиво вівсяне 300 г · 100006 · 41,20 грн · Кількість: 1 шт", phone.Run("item search_list_view 0"));
@@ -72,7 +92,7 @@ namespace PricesCheck.Tests
             phone.Run("long ExciseStampsListView 0");
             var qr = phone.Run("menu menuQrDocument");
             Assert.DoesNotContain("internetMagazineButton", qr);
-            Assert.Equal("**;100001-2;221001-1,25;100006-1;", SavedQr(phone));
+            Assert.Equal("**;100001-2;221001-1,75;100006-1;", SavedQr(phone));
             phone.Run("dialog negative");
 
             phone.Run("long ExciseStampsListView 0");

@@ -1,5 +1,8 @@
 using System.Collections.Generic;
 using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
 using Device;
 using Microsoft.Data.Sqlite;
 using Xunit;
@@ -43,7 +46,8 @@ namespace PricesCheck.Tests
             var list = phone.Run("start RevisionDocumensActivity");
             Assert.Contains("№1 Молочний відділ", list);
             Assert.Contains("№2 Напої", list);
-            Assert.Contains("EditRevisionDocumentActivity \"Документ №1\"", phone.Run("item RevisionDocumentsList 0"));
+            phone.Run("item RevisionDocumentsList 0");
+            Assert.Contains("EditRevisionDocumentActivity \"Документ №1\"", phone.Run("wait"));
 
             Assert.Contains("Молоко 2,5% 900 г · Код: · 100001 · 5,000 шт · Склад", Count(phone, Milk, "5", 1));
             // the same good on the same place: its row is replaced by the new total, no second row
@@ -63,7 +67,8 @@ namespace PricesCheck.Tests
             Assert.Contains("6 1 2.0", held);
             Assert.Contains("revision 1: counts received, freed", log.ToString());
 
-            var refused = phone.Run("item RevisionDocumentsList 1");
+            phone.Run("item RevisionDocumentsList 1");
+            var refused = phone.Run("wait");
             Assert.Contains("Документ заблокованно", refused);
             Assert.Contains("== RevisionDocumensActivity", refused);
 
@@ -74,6 +79,22 @@ namespace PricesCheck.Tests
         }
 
         [Fact]
+        public void PullWaitsOnASilentServerBehindAProgressDialogWhileTheScreenStaysLive()
+        {
+            var server = TestPhone.StartServer();
+            var phone = TestPhone.LoggedIn(server);
+            phone.Run("start RevisionDocumensActivity");
+            server.Stop();
+            var silent = new TcpListener(IPAddress.Loopback, 0);
+            silent.Start();
+            TestPhone.Configuration.Port = (ushort)((IPEndPoint)silent.LocalEndpoint).Port;
+            using var unblock = new Timer(_ => silent.Stop(), null, 15000, Timeout.Infinite);
+            Assert.Contains("Триває завантаження...", phone.Run("item RevisionDocumentsList 0"));
+            silent.Stop();
+            Assert.Contains("Документ заблокованно", phone.Run("wait"));
+        }
+
+        [Fact]
         public void ChosenRowsAreDeletedAndCountsOfAFailedSendStayForTheNextSend()
         {
             var serverData = TestPhone.NewFolder("server");
@@ -81,6 +102,7 @@ namespace PricesCheck.Tests
             var phone = TestPhone.LoggedIn(server);
             phone.Run("start RevisionDocumensActivity");
             phone.Run("item RevisionDocumentsList 0");
+            phone.Run("wait");
             Count(phone, Milk, "4", 1);
             Count(phone, Biscuits, "1", 1);
             Assert.Contains("[0] [bg=#A5D6A7] · Сир Гауда ваговий", Count(phone, "2210010012506", "1", 1));

@@ -218,10 +218,11 @@ namespace PricesCheck.UIL
         public static bool CheckIPValid(string strIP)
         {
             // Null or empty is invalid. Host names are rejected because only literal addresses
-            // parse, and IPv6 literals pass too.
+            // parse, and IPv6 literals pass too. An IPv4 address needs all four parts, as the
+            // parser also takes short forms such as "10.1" or a bare number.
             if (!string.IsNullOrEmpty(strIP))
             {
-                return !System.Net.IPAddress.TryParse(strIP, out System.Net.IPAddress result) ? false : true;
+                return !System.Net.IPAddress.TryParse(strIP, out System.Net.IPAddress result) ? false : result.AddressFamily != System.Net.Sockets.AddressFamily.InterNetwork || strIP.Split('.').Length == 4;
             }
 
             return false;

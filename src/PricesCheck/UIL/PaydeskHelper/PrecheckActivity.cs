@@ -4,6 +4,7 @@ using System.Threading.Tasks;
 using System.Linq;
 using System.IO;
 using System.Data;
+using System.Globalization;
 using Mono.Data.Sqlite;
 using Android.App;
 using Android.Content;
@@ -54,7 +55,7 @@ namespace PricesCheck.UIL.PaydeskHelper
     private IConfiguration _configuration;
     /// <summary>
     /// Set when "replace" is chosen for an order line. The next scanned or picked item then removes
-    /// SelectedRecord.
+    /// SelectedRecord. Closing the search dialog without a pick ends it.
     /// </summary>
     private bool _replaceMode;
 
@@ -219,10 +220,10 @@ namespace PricesCheck.UIL.PaydeskHelper
       // product code.
       if(barcode.Length <= 13 && barcode.Length > 6)
       {
-        // Prefixes 22 and 28 mark weighed goods. The first 6 digits are the product code and
-        // digits 7–11 are the weight in grams. For "2200123012345", the code is 220012 and the
-        // count is 01234 / 1000 = 1.234.
-        if(barcode.Substring(0, 2) == "22" || barcode.Substring(0, 2) == "28")
+        // Prefixes 22 and 28 mark weighed goods in a code of 12 or 13 digits. The first 6 digits
+        // are the product code and digits 8–12 are the weight in grams. For "2200123012345", the
+        // code is 220012 and the count is 01234 / 1000 = 1.234. Shorter codes are plain barcodes.
+        if(barcode.Length > 11 && (barcode.Substring(0, 2) == "22" || barcode.Substring(0, 2) == "28"))
         {
           precheckRecord.NomenCode = Convert.ToInt32(barcode.Substring(0, 6));
           precheckRecord.PreparedCount = System.Math.Round((Convert.ToDouble(barcode.Substring(7, 5)) / 1000), 3);
@@ -266,7 +267,8 @@ namespace PricesCheck.UIL.PaydeskHelper
           mPlayer.Start();
         }
 
-        // An item already on the document reuses its line instead of getting a second one.
+        // An item already on the document reuses its line instead of getting a second one; a
+        // scanned weight is added to that line's count.
         var precheckRecordFromDB = _source.Where(r => r.W3NomenId == precheckRecord.W3NomenId).FirstOrDefault();
 
         if(precheckRecordFromDB == null)
@@ -275,6 +277,7 @@ namespace PricesCheck.UIL.PaydeskHelper
         }
         else
         {
+          precheckRecordFromDB.PreparedCount += precheckRecord.PreparedCount;
           precheckRecord = precheckRecordFromDB;
         }
 
@@ -336,9 +339,10 @@ namespace PricesCheck.UIL.PaydeskHelper
 
       var alertBuilder = new AndroidX.AppCompat.App.AlertDialog.Builder(this);
       alertBuilder.SetView(layout);
-      alertBuilder.SetCancelable(true).SetNegativeButton("Закрити", (c, e) =>{ alertBuilder.Dispose();});
+      alertBuilder.SetCancelable(true).SetNegativeButton("Закрити", (c, e) =>{ _replaceMode = false; alertBuilder.Dispose();});
 
       var _searchAlertDialog = alertBuilder.Create();
+      _searchAlertDialog.CancelEvent += (sender, e) => _replaceMode = false;
 
       listView.ItemClick += (sender, e) =>
       {
@@ -527,9 +531,9 @@ namespace PricesCheck.UIL.PaydeskHelper
       alertbuilder.SetCancelable(false)
         .SetPositiveButton("Зберегти", (c, e) =>
         {
-          // The dot is turned into a comma so "1.5" parses where the decimal separator is a comma.
-          // Text that does not parse saves as 0.
-          double preparedCount = double.TryParse(PreparedCountEdit.Text.Replace(".", ","), out preparedCount) ? preparedCount : 0;
+          // The comma is turned into a dot so "1,5" and "1.5" both parse, whatever the device's
+          // culture. Text that does not parse saves as 0.
+          double preparedCount = double.TryParse(PreparedCountEdit.Text.Replace(",", "."), NumberStyles.Float, CultureInfo.InvariantCulture, out preparedCount) ? preparedCount : 0;
           var newCount = editMode ? preparedCount : precheckRecord.PreparedCount + preparedCount;
           _dataAccess.UpdatePrecheckRecordPreparedCount(precheckRecord.Id, newCount);
           RefreshDataSource();
