@@ -102,24 +102,24 @@ namespace MileZa.Shared.Synchronization
 				throw new ApplicationException("RecvUInt32 error: " + s.ToString());
 			}
 		}
-		public int RecvVar(byte[] value, int maxVauleLen)
+		public int RecvVar(byte[] value, int maxValueLen)
 		{
-			return RecvVar(value, maxVauleLen, 0);
+			return RecvVar(value, maxValueLen, 0);
 		}
 		/// <summary>
 		/// Loops because Receive may return partial data; fills value starting at offset until
-		/// maxVauleLen bytes arrive or the peer closes.
+		/// maxValueLen bytes arrive or the peer closes.
 		/// </summary>
-		public int RecvVar(byte[] value, int maxVauleLen, int offset)
+		public int RecvVar(byte[] value, int maxValueLen, int offset)
 		{
 			int precived = 0;
 			int recived = 0;
-			while (precived < maxVauleLen)
+			while (precived < maxValueLen)
 			{
-				recived = sock.Receive(value, offset + precived, (maxVauleLen - precived), 0);
+				recived = sock.Receive(value, offset + precived, (maxValueLen - precived), 0);
 				if (recived <= 0)
 				{
-					throw new ApplicationException("Invalid data len: " + recived.ToString() + " recived: " + precived.ToString() + " need: " + maxVauleLen.ToString());
+					throw new ApplicationException("Invalid data len: " + recived.ToString() + " recived: " + precived.ToString() + " need: " + maxValueLen.ToString());
 				}
 
 				precived += recived;

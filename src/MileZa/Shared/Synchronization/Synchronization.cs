@@ -121,7 +121,7 @@ namespace MileZa.Shared.Synchronization
 
                     NetPacket SyncTypePacket = new NetPacket(TypeChannel.Data);
                     SyncTypePacket.mData.Add(new TInt32((int)SyncType));
-                    SyncTypePacket.mData.Add(new TInt32(Convert.ToInt32(_configuration.SyncVersion)));
+                    SyncTypePacket.mData.Add(new TInt32(_configuration.SyncVersion));
                     SyncTypePacket.mData.Add(new TInt32(Convert.ToInt32(_configuration.OS)));
 
                     NP.SendPacket(SyncTypePacket);
@@ -1107,7 +1107,7 @@ namespace MileZa.Shared.Synchronization
 
         void DownloadTable(DbCommand UpdateCmd)
         {
-            int InsertedCount = 0;
+            int SkippedCount = 0;
             int UpdatedCount = 0;
 
             UpdateCmd.Prepare();
@@ -1120,7 +1120,7 @@ namespace MileZa.Shared.Synchronization
 
                 if (UpdateCmd.ExecuteNonQuery() <= 0)
                 {
-                    InsertedCount++;
+                    SkippedCount++;
                 }
                 else
                 {
@@ -1132,14 +1132,14 @@ namespace MileZa.Shared.Synchronization
 
             _configuration.DebugInfo(UpdateCmd.CommandText);
             _configuration.DebugInfo(":updated " + UpdatedCount + " records");
-            _configuration.DebugInfo(":skipped " + InsertedCount + " records");
+            _configuration.DebugInfo(":skipped " + SkippedCount + " records");
         }
 
         void FillParameters(DbCommand cmd, NetPacket packet)
         {
             for (int i = 0; i < cmd.Parameters.Count; i++)
             {
-                DbParameter p = (DbParameter)cmd.Parameters[i];
+                DbParameter p = cmd.Parameters[i];
                 switch (p.DbType)
                 {
                     case DbType.Int32:
@@ -1416,7 +1416,7 @@ namespace MileZa.Shared.Synchronization
 
         void UploadTable(DbCommand SelectCmd)
         {
-            int InsertedCount = 0;
+            int SelectedCount = 0;
 
             using (DbDataReader reader = SelectCmd.ExecuteReader())
             {
@@ -1428,7 +1428,7 @@ namespace MileZa.Shared.Synchronization
                 {
                     FillPacketFields(packet, reader);
                     NP.SendPacket(packet);
-                    InsertedCount++;
+                    SelectedCount++;
                 }
 
                 // Відправляємо пакет з ознакою закінчення
@@ -1436,7 +1436,7 @@ namespace MileZa.Shared.Synchronization
                 NP.SendPacket(packet);
 
                 _configuration.DebugInfo(SelectCmd.CommandText);
-                _configuration.DebugInfo(":selected " + InsertedCount + " records");
+                _configuration.DebugInfo(":selected " + SelectedCount + " records");
             }
         }
 

@@ -112,7 +112,7 @@ namespace MileZa.Shared.Synchronization
 			byte[] o = new byte[8];
 
 			BitConverter.GetBytes((int)LilianDate).CopyTo(o, 0);
-			BitConverter.GetBytes((int)LilianTime).CopyTo(o, 4);
+			BitConverter.GetBytes(LilianTime).CopyTo(o, 4);
 
 			return o;
 		}
