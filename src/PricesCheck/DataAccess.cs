@@ -160,7 +160,7 @@ namespace PricesCheck
 
         // ---------- goods reception ----------
 
-        public int CreateReceptionGoodsDoсument()
+        public int CreateReceptionGoodsDocument()
         {
             return Insert("insert into documents(created, invoice_date, invoice_num, clients_id, object_id, is_closed) values(@created, @invoice_date, '', 0, 0, 0)",
                 "@created", DateTime.Now, "@invoice_date", DateTime.Today);

@@ -70,8 +70,7 @@ namespace PricesCheck
 		/// </summary>
 		bool Validation()
 		{
-			bool valid = DateTime.TryParse(editTextInvoiceDate.Text, out _);
-			return valid;
+			return DateTime.TryParse(editTextInvoiceDate.Text, out _);
 		}
 
 		void InitializingData(Bundle savedInstanceState, View view)
@@ -80,7 +79,7 @@ namespace PricesCheck
 			// The created id replaces 0 so saving and the detail tab act on the new document.
 			if (_localDocumentId == 0)
 			{
-				_localDocumentId = businessLogicLayer.CreateReceptionGoodsDoсument();
+				_localDocumentId = businessLogicLayer.CreateReceptionGoodsDocument();
 			}
 			document = businessLogicLayer.GetReceptionGood(_localDocumentId);
 			toolbar.Title = "Прихідна накладна №" + _localDocumentId.ToString();
@@ -239,9 +238,8 @@ namespace PricesCheck
 				parsedDate = DateTime.TryParse(editTextInvoiceDate.Text, out var typedDate) ? typedDate : System.DateTime.Today;
 			}
 
-			System.DateTime time = parsedDate;
 			// DatePickerDialog takes a zero-based month, so January (1) is passed as 0.
-			DatePickerDialog dialog = new DatePickerDialog(Activity, OnDateSet, time.Year, time.Month - 1, time.Day);
+			DatePickerDialog dialog = new DatePickerDialog(Activity, OnDateSet, parsedDate.Year, parsedDate.Month - 1, parsedDate.Day);
 			dialog.Show();
 		}
 

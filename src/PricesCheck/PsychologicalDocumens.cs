@@ -36,12 +36,12 @@ namespace PricesCheck
         /// </summary>
         public void LoadData()
         {
-            var list_internal = _businessLogic.GetPsychologicalDocuments();
+            var documents = _businessLogic.GetPsychologicalDocuments();
 
             PsychologicalDocumenList.Clear();
-            foreach (var iData in list_internal)
+            foreach (var document in documents)
             {
-                PsychologicalDocumenList.Add(iData);
+                PsychologicalDocumenList.Add(document);
             }
         }
 

@@ -11,7 +11,7 @@ namespace PricesCheck
 
         public DateTime RevisionDate { get; set; }
 
-        public int RevisionkLock { get; set; }
+        public int RevisionLock { get; set; }
 
         public String RevisionMark { get; set; }
 

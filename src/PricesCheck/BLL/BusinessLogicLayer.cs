@@ -318,9 +318,9 @@ namespace PricesCheck.BLL
 			return resultList;
 		}
 
-        public int CreateReceptionGoodsDoсument()
+        public int CreateReceptionGoodsDocument()
         {
-            return _dataAccess.CreateReceptionGoodsDoсument();
+            return _dataAccess.CreateReceptionGoodsDocument();
         }
 
         public void UpdateInvoiceNum(string value, int documentId)
@@ -548,21 +548,21 @@ namespace PricesCheck.BLL
                 in_pack = Convert.ToDouble(reader["in_pack"]);
             }
             reader.Close();
-            double ostatok = _dataAccess.GetOrderedCount(warehouseId, nomenId);
+            double orderedCount = _dataAccess.GetOrderedCount(warehouseId, nomenId);
             // For example, 5 gives max(5.5, 6) = 6, and 30 gives max(33, 31) = 33.
-            double result = Math.Max(ostatok*1.1, ostatok + 1);
+            double result = Math.Max(orderedCount*1.1, orderedCount + 1);
             // Weighed goods keep one decimal, e.g. 2.35 ordered gives max(2.585, 3.35) = 3.35,
             // shown as 3.4 (the midpoint rounds to even).
             if (is_weight == 1) result = Math.Round(result, 1);
             else if (in_pack > 1)
             {
                 // kff is the number of whole packs already ordered.
-                int kff = (int)(ostatok / in_pack);
+                int kff = (int)(orderedCount / in_pack);
                 // When the leftover part of a pack is at least 60% and one pack is already full,
                 // the limit goes up to the next whole pack. With in_pack 10 and 17 ordered: kff 1,
                 // remainder 0.7, limit 20. With 13 ordered: remainder 0.3, limit is max(14.3, 14)
                 // cut to 14.
-                if ((((ostatok - kff * in_pack) / in_pack) >= 0.6) && (kff >= 1))
+                if ((((orderedCount - kff * in_pack) / in_pack) >= 0.6) && (kff >= 1))
                     result = (kff + 1) * in_pack;
                 else
                     result = (int)result;

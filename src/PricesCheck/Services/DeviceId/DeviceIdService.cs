@@ -9,7 +9,7 @@ namespace PricesCheck.Services.DeviceId
   /// </summary>
   static public class DeviceIdService
   {
-    static string _deviceIdFilePath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments), "MileZa", "mileza_device_id");
+    static string _deviceIdFilePath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments), "MileZa", DEVICE_ID_FILE_NAME);
     const string DEVICE_ID_FILE_NAME = "mileza_device_id";
 
     /// <summary>
