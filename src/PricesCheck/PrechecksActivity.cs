@@ -173,7 +173,7 @@ namespace PricesCheck
                 // middle field is "id-count".
                 var barcodes = result.Text.Trim().Split(';').ToList();
 
-                var postype = barcodes.FirstOrDefault();
+                var precheckCode = barcodes.FirstOrDefault();
                 // The last field is dropped because it is expected to be empty after the trailing
                 // ';'. For "AB;12-1,5;34-2;" the code is "AB", the records are 12 with count 1.5
                 // and 34 with count 2, and the final empty string is discarded.
@@ -204,7 +204,7 @@ namespace PricesCheck
 
                 // The records get their PrecheckId only after the header is created, since the ID
                 // comes from CreatePrecheck.
-                var precheckId = _dataAccess.CreatePrecheck(postype, PricesCheck.Models.PrecheckType.Order);
+                var precheckId = _dataAccess.CreatePrecheck(precheckCode, PricesCheck.Models.PrecheckType.Order);
 
                 foreach (var item in records)
                 {

@@ -200,7 +200,7 @@ namespace PricesCheck
         /// Called with a scanned or typed code. A match adds a new record at zero competitor prices
         /// and opens it for editing. No match shows the not-found message.
         /// </summary>
-        public override void OnSeacrh(string text)
+        public override void OnSearch(string text)
         {
             Models.Nomen nomen = null;
             nomen = _businessLogicLayer.SearchNomen(text);
@@ -266,7 +266,7 @@ namespace PricesCheck
             CheckBox checkBoxSalePriceRival1 = dialogView.FindViewById<CheckBox>(Resource.Id.checkBoxSalePriceRival1);
 
             TextView textViewTitleRival2 = dialogView.FindViewById<TextView>(Resource.Id.textViewTitleRival2);
-            EditText _editTextRival2 = dialogView.FindViewById<EditText>(Resource.Id.editTextRival2);
+            EditText editTextRival2 = dialogView.FindViewById<EditText>(Resource.Id.editTextRival2);
             CheckBox checkBoxSalePriceRival2 = dialogView.FindViewById<CheckBox>(Resource.Id.checkBoxSalePriceRival2);
 
             EditText editTextPurchasePrice = dialogView.FindViewById<EditText>(Resource.Id.editTextPurchasePrice);
@@ -288,8 +288,8 @@ namespace PricesCheck
             checkBoxSalePriceRival1.Checked = Convert.ToBoolean(psychologicalRecord.TypePrice);
 
             textViewTitleRival2.Text = _psychological.Rival2;
-            _editTextRival2.Text = psychologicalRecord.Price1.ToString("N2");
-            _editTextRival2.SetSelectAllOnFocus(true);
+            editTextRival2.Text = psychologicalRecord.Price1.ToString("N2");
+            editTextRival2.SetSelectAllOnFocus(true);
             checkBoxSalePriceRival2.Checked = Convert.ToBoolean(psychologicalRecord.TypePrice1);
 
             editTextPurchasePrice.Text = psychologicalRecord.PurchasePrice.ToString("N2");
@@ -307,7 +307,7 @@ namespace PricesCheck
                 psychologicalRecord.TypePrice = checkBoxSalePriceRival1.Checked ? 1 : 0;
                 psychologicalRecord.TypePrice1 = checkBoxSalePriceRival2.Checked ? 1 : 0;
 
-                psychologicalRecord.Price1 = decimal.TryParse(_editTextRival2.Text.Replace(".", ","), out price) ? price : 0;
+                psychologicalRecord.Price1 = decimal.TryParse(editTextRival2.Text.Replace(".", ","), out price) ? price : 0;
 
                 _businessLogicLayer.UpdatePsychologicalDocumentRecord(psychologicalRecord);
                 LoadData();
@@ -321,15 +321,15 @@ namespace PricesCheck
 
             dialog.Show();
             dialog.Window.SetSoftInputMode(SoftInput.StateAlwaysVisible);
-            (string.IsNullOrEmpty(_psychological.Rival1) ? _editTextRival2 : editTextRival1).RequestFocus();
+            (string.IsNullOrEmpty(_psychological.Rival1) ? editTextRival2 : editTextRival1).RequestFocus();
 
             // The last visible price field gets no IME action of its own. Enter on it saves and
             // closes the dialog, so the keyboard alone finishes an entry. Example: only rival 1
             // named, so Enter on rival 1 saves.
-            var critilacalEditText = string.IsNullOrEmpty(_psychological.Rival2) ? editTextRival1 : _editTextRival2;
+            var lastPriceEditText = string.IsNullOrEmpty(_psychological.Rival2) ? editTextRival1 : editTextRival2;
 
-            critilacalEditText.ImeOptions = ImeAction.None;
-            critilacalEditText.KeyPress += (object sender, View.KeyEventArgs e) => {
+            lastPriceEditText.ImeOptions = ImeAction.None;
+            lastPriceEditText.KeyPress += (object sender, View.KeyEventArgs e) => {
 
                 // Keys other than Enter are passed through so typing still works.
                 e.Handled = false;
@@ -343,7 +343,7 @@ namespace PricesCheck
                     psychologicalRecord.TypePrice = checkBoxSalePriceRival1.Checked ? 1 : 0;
                     psychologicalRecord.TypePrice1 = checkBoxSalePriceRival2.Checked ? 1 : 0;
 
-                    tmpValue = decimal.TryParse(_editTextRival2.Text.Replace(".", ","), out tmpValue) ? tmpValue : 0;
+                    tmpValue = decimal.TryParse(editTextRival2.Text.Replace(".", ","), out tmpValue) ? tmpValue : 0;
                     psychologicalRecord.Price1 = tmpValue;
 
                     _businessLogicLayer.UpdatePsychologicalDocumentRecord(psychologicalRecord);
@@ -384,7 +384,7 @@ namespace PricesCheck
             }
             );
 
-            Android.App.AlertDialog _searchAlertDialog = alertBuilder.Create();
+            Android.App.AlertDialog searchAlertDialog = alertBuilder.Create();
 
             listViewNomens.ItemClick += (object sender, AdapterView.ItemClickEventArgs e) =>
             {
@@ -410,10 +410,10 @@ namespace PricesCheck
 
                 ShowEditRecordDialog(psychologicalRecord);
 
-                _searchAlertDialog.Dismiss();
+                searchAlertDialog.Dismiss();
             };
 
-            _searchAlertDialog.Show();
+            searchAlertDialog.Show();
         }
 
         public bool OnActionItemClicked(ActionMode mode, IMenuItem item)

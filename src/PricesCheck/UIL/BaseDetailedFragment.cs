@@ -14,7 +14,7 @@ using ZXing.Mobile;
 namespace PricesCheck.UIL
 {
     /// <summary>
-    /// Base for screens with the bottom scan/search bar. Subclasses override OnSeacrh and
+    /// Base for screens with the bottom scan/search bar. Subclasses override OnSearch and
     /// OnShowNomenSearchDialog to act on input.
     /// </summary>
     public class BaseDetailedFragment : Fragment, ITextWatcher
@@ -80,7 +80,7 @@ namespace PricesCheck.UIL
             _bottomLayout.Visibility = ViewStates.Gone;
         }
 
-        public virtual void OnSeacrh(string text)
+        public virtual void OnSearch(string text)
         {
         }
 
@@ -98,7 +98,7 @@ namespace PricesCheck.UIL
                 return;
             }
 
-            OnSeacrh(barcode);
+            OnSearch(barcode);
         }
 
         private void OnSearchButtonClick(object sender, EventArgs e)
@@ -130,7 +130,7 @@ namespace PricesCheck.UIL
             {
                 string barcodeScan = barcode.Substring(0, barcode.Length - 1);
 
-                OnSeacrh(barcodeScan);
+                OnSearch(barcodeScan);
             }
         }
         #endregion

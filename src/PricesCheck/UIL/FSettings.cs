@@ -36,7 +36,7 @@ namespace PricesCheck.UIL
             _editPort = (EditTextPreference)PreferenceScreen.FindPreference("port");
             // "host", "port" and "clearDB" must exist in Resource.Xml.prefs. OnCreatePreferences
             // runs inside base.OnCreate, so PreferenceScreen is already filled here.
-            _clearDbButton = ((PreferenceGroup)PreferenceScreen).FindPreference("clearDB");
+            _clearDbButton = PreferenceScreen.FindPreference("clearDB");
 
             _clearDbButton.PreferenceClick += ClearDbButtonPreferenceClick;
 
@@ -67,7 +67,7 @@ namespace PricesCheck.UIL
                 title: "MileZa");
         }
 
-        public override void OnCreatePreferences(Bundle p0, string p1)
+        public override void OnCreatePreferences(Bundle savedInstanceState, string rootKey)
         {
             AddPreferencesFromResource(Resource.Xml.prefs);
         }
@@ -150,13 +150,13 @@ namespace PricesCheck.UIL
             else if (preference.Key == "port")
             {
                 var preferences = PreferenceManager.GetDefaultSharedPreferences(Activity);
-                View viewHost =
+                View viewPort =
                     LayoutInflater.From(Activity).Inflate(Resource.Layout.setting_port, null);
 
                 var alertbuilder = new Android.App.AlertDialog.Builder(Activity);
-                alertbuilder.SetView(viewHost);
+                alertbuilder.SetView(viewPort);
 
-                var editTextPort = viewHost.FindViewById<EditText>(Resource.Id.portEditText);
+                var editTextPort = viewPort.FindViewById<EditText>(Resource.Id.portEditText);
 
                 editTextPort.Text = preferences.GetString("port", string.Empty);
                 editTextPort.SetSelection(editTextPort.Text.Length);

@@ -53,7 +53,7 @@ namespace PricesCheck.UIL
         private TextView _psychologicalDocumentCount;
         private TextView _paydeskHelperDocumentCount;
         private TextView _textViewLicenseLimitDate;
-        private ProgressDialog builder;
+        private ProgressDialog _progressDialog;
         private CardView cvPriceReview;
         private CardView cvReceptionGoods;
         private BusinessLogicLayer logicLayer;
@@ -62,8 +62,7 @@ namespace PricesCheck.UIL
         private CardView cvMonitoring;
         private CardView cvPaydeskHelper;
         /// <summary>
-        /// Request code shared by the permission requests and by the login screen. OnActivityResult
-        /// checks for the literal 1, so the two must stay equal.
+        /// Request code shared by the permission requests and by the login screen.
         /// </summary>
         private const int PermissionsRequest = 1;
         private IConfiguration _configuration;
@@ -448,11 +447,11 @@ namespace PricesCheck.UIL
             {
                 // The progress dialog is kept in a field so the thread's callbacks can update and
                 // close it. Making it non-cancelable keeps it on screen until the sync finishes.
-                builder = new ProgressDialog(this) {Indeterminate = true};
-                builder.SetTitle("Cинхронізація даних");
-                builder.SetCancelable(false);
-                builder.SetProgressStyle(ProgressDialogStyle.Spinner);
-                builder.Show();
+                _progressDialog = new ProgressDialog(this) {Indeterminate = true};
+                _progressDialog.SetTitle("Cинхронізація даних");
+                _progressDialog.SetCancelable(false);
+                _progressDialog.SetProgressStyle(ProgressDialogStyle.Spinner);
+                _progressDialog.Show();
 
                 new Thread(new ThreadStart(() =>
                 {
@@ -462,7 +461,7 @@ namespace PricesCheck.UIL
                         {
                             // Shows progress as current/total plus the step name. For example,
                             // step 3 of 8 named "Товари" shows "3/8 Товари...".
-                            RunOnUiThread(() => { builder.SetMessage($"{currentStep}/{stepCount} {stepName}..."); });
+                            RunOnUiThread(() => { _progressDialog.SetMessage($"{currentStep}/{stepCount} {stepName}..."); });
                         };
 
                     if (synchronizer.Execute())
@@ -470,7 +469,7 @@ namespace PricesCheck.UIL
                         RunOnUiThread(() =>
                         {
                             Toast.MakeText(this, "Синхронізацію успішно завершено", ToastLength.Long).Show();
-                            builder.Dismiss();
+                            _progressDialog.Dismiss();
                             // After a successful sync the user data is cleared and the header and
                             // counters are refreshed from the new configuration.
                             logicLayer.ClearUserData();
@@ -482,7 +481,7 @@ namespace PricesCheck.UIL
                     RunOnUiThread(() =>
                     {
                         Toast.MakeText(this, "Сталася помилка підчас синхронізації!", ToastLength.Long).Show();
-                        builder.Dismiss();
+                        _progressDialog.Dismiss();
                     });
                 })) { IsBackground = true }.Start();
             });
@@ -500,7 +499,7 @@ namespace PricesCheck.UIL
         {
             if (resultCode == Result.Ok)
             {
-                if (requestCode == 1)
+                if (requestCode == PermissionsRequest)
                 {
                     CheckStatusAndAccess(selectedActivity.Name);
                 }
@@ -509,8 +508,7 @@ namespace PricesCheck.UIL
 
         public override bool OnOptionsItemSelected(IMenuItem item)
         {
-            var i = item.ItemId;
-            switch (i)
+            switch (item.ItemId)
             {
                 // The home button toggles the drawer: it opens it if closed and closes it if open.
                 case Android.Resource.Id.Home:

@@ -296,8 +296,8 @@ namespace PricesCheck.UIL.PaydeskHelper
         {
           // A weighed item already carries its weight in PreparedCount. Every other bill scan adds
           // one unit.
-          var willaddical = isWeightBarcode == true ? 0 : 1;
-          _dataAccess.UpdatePrecheckRecordPreparedCount(precheckRecord.Id, precheckRecord.PreparedCount + willaddical);
+          var unitsToAdd = isWeightBarcode == true ? 0 : 1;
+          _dataAccess.UpdatePrecheckRecordPreparedCount(precheckRecord.Id, precheckRecord.PreparedCount + unitsToAdd);
           RefreshDataSource();
         }
         else if (_document.PrecheckType == PrecheckType.Order)
@@ -325,32 +325,32 @@ namespace PricesCheck.UIL.PaydeskHelper
       // The product list is loaded once and reused for later searches.
       if (!_nomens.Any()) _nomens = _businessLogicLayer.GetNomens();
 
-      var _nomensAdapter = new NomensAdapter(this, _nomens);
+      var nomensAdapter = new NomensAdapter(this, _nomens);
       var layout = LayoutInflater.From(this).Inflate(Resource.Layout.ProductSearch, null);
 
       var searchInput = layout.FindViewById<EditText>(Resource.Id.search_input);
       searchInput.SetMaxLines(1);
       searchInput.SetSingleLine(true);
-      searchInput.TextChanged += (sender, e) => _nomensAdapter.Filter.InvokeFilter(e.Text + "");
+      searchInput.TextChanged += (sender, e) => nomensAdapter.Filter.InvokeFilter(e.Text + "");
 
       var listView = layout.FindViewById<ListView>(Resource.Id.search_list_view);
 
       // An empty filter first fills the adapter's match list with every item.
-      _nomensAdapter.Filter.InvokeFilter("");
-      listView.Adapter =_nomensAdapter;
+      nomensAdapter.Filter.InvokeFilter("");
+      listView.Adapter =nomensAdapter;
 
       var alertBuilder = new AndroidX.AppCompat.App.AlertDialog.Builder(this);
       alertBuilder.SetView(layout);
       alertBuilder.SetCancelable(true).SetNegativeButton("Закрити", (c, e) =>{ _replaceMode = false; alertBuilder.Dispose();});
 
-      var _searchAlertDialog = alertBuilder.Create();
-      _searchAlertDialog.CancelEvent += (sender, e) => _replaceMode = false;
+      var searchAlertDialog = alertBuilder.Create();
+      searchAlertDialog.CancelEvent += (sender, e) => _replaceMode = false;
 
       listView.ItemClick += (sender, e) =>
       {
-        _searchAlertDialog.Dismiss();
+        searchAlertDialog.Dismiss();
         // The position indexes the filtered matches, not the full list.
-        var nomen = _nomensAdapter.MatchItems[e.Position];
+        var nomen = nomensAdapter.MatchItems[e.Position];
 
         var precheckRecord = new PrecheckRecordModel
         {
@@ -395,7 +395,7 @@ namespace PricesCheck.UIL.PaydeskHelper
         }
       };
 
-      _searchAlertDialog.Show();
+      searchAlertDialog.Show();
       CloseActionMode();
     }
 
