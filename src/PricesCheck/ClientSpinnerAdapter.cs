@@ -43,8 +43,8 @@ namespace PricesCheck
 			{
 				view = inflater.Inflate(Resource.Layout.SpinnerItem, null);
 			}
-			var TextView = view.FindViewById<TextView>(Resource.Id.txtText);
-			TextView.Text = item.ShortName;
+			var textView = view.FindViewById<TextView>(Resource.Id.txtText);
+			textView.Text = item.ShortName;
 			var imageView = view.FindViewById<ImageView>(Resource.Id.imgImage);
 			imageView.SetImageResource(Resource.Drawable.account);
 			return view;

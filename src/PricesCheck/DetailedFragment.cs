@@ -313,8 +313,8 @@ namespace PricesCheck
 
             View mainView = LayoutInflater.From(Activity).Inflate(Resource.Layout.alert_nomen_search, null);
 
-            var mrpText = mainView.FindViewById<EditText>(Resource.Id.editTextSearch);
-            mrpText.TextChanged += (object sender, Android.Text.TextChangedEventArgs e) =>
+            var searchText = mainView.FindViewById<EditText>(Resource.Id.editTextSearch);
+            searchText.TextChanged += (object sender, Android.Text.TextChangedEventArgs e) =>
             {
                 // Each keystroke re-filters the goods list by the typed text.
                 _nomensAdapter.Filter.InvokeFilter(e.Text.ToString());

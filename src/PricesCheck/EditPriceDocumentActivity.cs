@@ -50,7 +50,7 @@ namespace PricesCheck
         //============================================================
         List<PriceReviewRecord> priceReviewRecsList;
         List<int> selectedList;
-        private MileZa.Shared.Synchronization.Synchronization db;
+        private MileZa.Shared.Synchronization.Synchronization synchronization;
 
         private SqliteCommand cmd;
         //----------------------------------
@@ -88,7 +88,7 @@ namespace PricesCheck
             // Reloads all records of this document, newest first, into a new adapter, and scrolls
             // to selectedPosition.
             bool HaveRecords = false;
-            db = new MileZa.Shared.Synchronization.Synchronization(_configuration);
+            synchronization = new MileZa.Shared.Synchronization.Synchronization(_configuration);
 
             if (priceReviewRecsList == null)
             {
@@ -368,9 +368,9 @@ namespace PricesCheck
             {
                 // Deletes every selected record id one at a time, then leaves multi-select before
                 // reloading.
-                foreach (int localCPORecID in selectedList)
+                foreach (int localPriceReviewRecID in selectedList)
                 {
-                    await _dataAccess.DeletePriceReviewRecord(localCPORecID);
+                    await _dataAccess.DeletePriceReviewRecord(localPriceReviewRecID);
                 }
                 CloseActionMode();
                 await RefreshDic(0);
@@ -423,7 +423,7 @@ namespace PricesCheck
 
                 SearchedData data = new SearchedData();
                 bool searched = false;
-                db = new MileZa.Shared.Synchronization.Synchronization(_configuration);
+                synchronization = new MileZa.Shared.Synchronization.Synchronization(_configuration);
 
                 SqliteCommand command = _dataAccess.DbConnection.CreateCommand();
 

@@ -20,7 +20,6 @@ using Android.Views.InputMethods;
 using Math = System.Math;
 using AndroidX.Core.Content;
 using Acr.UserDialogs;
-using Android.Widget;
 using AndroidX.AppCompat.App;
 using Mono.Data.Sqlite;
 using PricesCheck.BLL;
@@ -87,8 +86,7 @@ namespace PricesCheck
 
         public override bool OnOptionsItemSelected(IMenuItem item)
         {
-            var res = item.ItemId;
-            switch (res)
+            switch (item.ItemId)
             {
                 case Android.Resource.Id.Home:
                     Finish();

@@ -54,8 +54,8 @@ namespace PricesCheck
 			var itemView = convertView;
 			itemView ??= LayoutInflater.From(_context).Inflate(Resource.Layout.SpinnerItem, null);
 
-			var iconView = itemView.FindViewById<TextView>(Resource.Id.txtText);
-			iconView.Text = MatchItems[position].Name;
+			var textView = itemView.FindViewById<TextView>(Resource.Id.txtText);
+			textView.Text = MatchItems[position].Name;
 			var imageView = itemView.FindViewById<ImageView>(Resource.Id.imgImage);
 			imageView.SetImageResource(Resource.Drawable.Offer);
 			return itemView;
@@ -95,7 +95,6 @@ namespace PricesCheck
 				var filterString = constraint.ToString()?.ToUpper();
 				if (!string.IsNullOrEmpty(filterString))
 				{
-					var _ = _originalData;
 					// _matches is lazy; it is evaluated again by Count and by ToList in
 					// PublishFilterData.
 					_matches = _originalData.Where(i =>

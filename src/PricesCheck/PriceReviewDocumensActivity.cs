@@ -18,8 +18,8 @@ namespace PricesCheck
     [Activity(Label = "Перевірка цінників", ScreenOrientation = Android.Content.PM.ScreenOrientation.Portrait)]
     public class PriceReviewDocumensActivity : BaseActivity, ActionMode.ICallback
     {
-        ListView PriveReviewsListView;        
-        List<PriceReview> PriveReviewsList;
+        ListView PriceReviewsListView;        
+        List<PriceReview> PriceReviewsList;
         ActionMode actionMode;                
         View SelectedItem;
         int actionModePosition = -1;
@@ -42,7 +42,7 @@ namespace PricesCheck
             SupportActionBar.Title = "Перевірка цінників";
 
             FAB = FindViewById<Google.Android.Material.FloatingActionButton.FloatingActionButton>(Resource.Id.FAB_NewDocument);
-            PriveReviewsListView = FindViewById<ListView>(Resource.Id.PriceReviewsListView);
+            PriceReviewsListView = FindViewById<ListView>(Resource.Id.PriceReviewsListView);
             NoRecords = FindViewById<TextView>(Resource.Id.NoRecords);
 
             ShowTutorial();
@@ -52,7 +52,7 @@ namespace PricesCheck
 
             // Only one row can be selected at a time. A second long press while the action mode is
             // open is ignored, so the position and highlighted view stay those of the first.
-            PriveReviewsListView.ItemLongClick += (sender, e) =>
+            PriceReviewsListView.ItemLongClick += (sender, e) =>
             {
                 if (actionMode != null)
                     return;
@@ -61,11 +61,11 @@ namespace PricesCheck
                 actionModePosition = e.Position;
                 e.View.SetBackgroundColor(Color.LightGray);
                 SelectedItem = e.View;
-                PriveReviewsListView.SetItemChecked(e.Position, true);
+                PriceReviewsListView.SetItemChecked(e.Position, true);
                 actionMode = StartActionMode(this);
             };
 
-            PriveReviewsListView.ItemClick += (sender, e) =>
+            PriceReviewsListView.ItemClick += (sender, e) =>
             {
                 // While the action mode is open, a tap only cancels the selection and clears the
                 // highlight; it does not open a document.
@@ -79,8 +79,8 @@ namespace PricesCheck
                 }
                 var documentPage = new Intent(this, typeof(EditPriceDocumentActivity));
                 // The position indexes the list that RefreshDic loaded last, so the adapter and
-                // PriveReviewsList must always be replaced together.
-                documentPage.PutExtra("DocumentID", PriveReviewsList[e.Position].LocalPricereviewID);
+                // PriceReviewsList must always be replaced together.
+                documentPage.PutExtra("DocumentID", PriceReviewsList[e.Position].LocalPricereviewID);
                 StartActivity(documentPage);
             };
             FAB.Click += (c, e) => {
@@ -136,11 +136,11 @@ namespace PricesCheck
 
         public async System.Threading.Tasks.Task RefreshDic()
         {
-            PriveReviewsList = await logicLayer.GetPriceReviewDocumensAsync();
-            PriveReviewsListView.Adapter = new PriceDocumensAdapter(this, PriveReviewsList);
+            PriceReviewsList = await logicLayer.GetPriceReviewDocumensAsync();
+            PriceReviewsListView.Adapter = new PriceDocumensAdapter(this, PriceReviewsList);
 
             // An empty list shows the NoRecords text. Any other count hides it.
-            if (PriveReviewsListView.Adapter.Count != 0)
+            if (PriceReviewsListView.Adapter.Count != 0)
                 NoRecords.Visibility = ViewStates.Invisible;
             else
                 NoRecords.Visibility = ViewStates.Visible;
@@ -180,17 +180,17 @@ namespace PricesCheck
         public void ShowDeleteDialog(int position)
         {
             AlertDialog.Builder alert = new AlertDialog.Builder(this);
-            alert.SetMessage("Видалити \"Документ №" + PriveReviewsList[position].LocalPricereviewID.ToString() + "\"?");
+            alert.SetMessage("Видалити \"Документ №" + PriceReviewsList[position].LocalPricereviewID.ToString() + "\"?");
             alert.SetPositiveButton("Так", async (senderAlert, args) =>
             {
                 // The list and the action mode are only touched after the delete succeeds. On
                 // failure the dialog closes and the selection stays.
-                if (await _dataAccess.DeletePriceReviewAsync(PriveReviewsList[position].LocalPricereviewID))
+                if (await _dataAccess.DeletePriceReviewAsync(PriceReviewsList[position].LocalPricereviewID))
                 {
                     CloseActionMode();
-                    // This reads PriveReviewsList at the old position before RefreshDic replaces
+                    // This reads PriceReviewsList at the old position before RefreshDic replaces
                     // it, so the toast names the deleted document.
-                    Toast.MakeText(this, "\"Документ №" + PriveReviewsList[position].LocalPricereviewID.ToString() + "\" видалено", ToastLength.Long).Show();
+                    Toast.MakeText(this, "\"Документ №" + PriceReviewsList[position].LocalPricereviewID.ToString() + "\" видалено", ToastLength.Long).Show();
                     await RefreshDic();
                 }
             });
@@ -206,15 +206,15 @@ namespace PricesCheck
         {
             AlertDialog.Builder alert = new AlertDialog.Builder(this);
             alert.SetTitle("Підтвердженя закриття");
-            alert.SetMessage("Закрити \"Документ №" + PriveReviewsList[position].LocalPricereviewID.ToString() + "\"? Редагування закритого документа стане недоступним!");
+            alert.SetMessage("Закрити \"Документ №" + PriceReviewsList[position].LocalPricereviewID.ToString() + "\"? Редагування закритого документа стане недоступним!");
             alert.SetPositiveButton("Так", async (senderAlert, args) =>
             {
                 // Closing is one-way. The message warns that a closed document can no longer be
                 // edited.
-                if (await _dataAccess.FixPriceReviewAsync(PriveReviewsList[position].LocalPricereviewID))
+                if (await _dataAccess.FixPriceReviewAsync(PriceReviewsList[position].LocalPricereviewID))
                 {
                     CloseActionMode();
-                    Toast.MakeText(this, "\"Документ №" + PriveReviewsList[position].LocalPricereviewID.ToString() + "\" закрито", ToastLength.Long).Show();
+                    Toast.MakeText(this, "\"Документ №" + PriceReviewsList[position].LocalPricereviewID.ToString() + "\" закрито", ToastLength.Long).Show();
                     await RefreshDic();
                 }
             });
@@ -230,7 +230,7 @@ namespace PricesCheck
         {
             // Closed documents (IsClosed > 0) get no action mode. Returning false cancels it, so
             // the highlight is cleared here, because OnDestroyActionMode will not run.
-            if (PriveReviewsList[actionModePosition].IsClosed > 0)
+            if (PriceReviewsList[actionModePosition].IsClosed > 0)
             {
                 actionMode = null;
                 if (SelectedItem != null)

@@ -42,9 +42,7 @@ namespace PricesCheck
         {
             var docView = LayoutInflater.From(parent.Context).Inflate(Resource.Layout.PsychologicalDocumentRow, parent, false);
 
-            PsychologicalDocumensHolder vh = new PsychologicalDocumensHolder(docView, this);
-
-            return vh;
+            return new PsychologicalDocumensHolder(docView, this);
         }
 
         public override void OnBindViewHolder(RecyclerView.ViewHolder holder, int position)

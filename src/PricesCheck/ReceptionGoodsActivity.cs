@@ -235,8 +235,8 @@ namespace PricesCheck
 				alert.SetMessage("Закрити \"Документ №" + ReceptionGoodsList[position].InvoiceNum + "\"? Редагування закритого документа стане недоступним!");
 				alert.SetPositiveButton("Так", async (senderAlert, args) =>
 				{
-					var deleteSucceeded = await _dataAccess.FixReceptionGoodsAsync(ReceptionGoodsList[position].LocalDocID);
-					if (deleteSucceeded)
+					var fixSucceeded = await _dataAccess.FixReceptionGoodsAsync(ReceptionGoodsList[position].LocalDocID);
+					if (fixSucceeded)
 					{
 						CloseActionMode();
 						Toast.MakeText(this, "\"Документ №" + ReceptionGoodsList[position].InvoiceNum + "\" закрито", ToastLength.Long).Show();

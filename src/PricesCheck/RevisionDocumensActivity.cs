@@ -124,15 +124,14 @@ namespace PricesCheck
             // change Take away from 0, the lock warning is shown.
             if (_revisionsList[e.Position].Take == 0)
             {
-                ShowErroSynchronizationMessage();
+                ShowErrorSynchronizationMessage();
             }
 
             
         }
 
         /// <summary>
-        /// Inflating here runs on every menu preparation and adds the items again each time the
-        /// menu is prepared.
+        /// Inflating here runs on every menu preparation, so the menu is cleared first.
         /// </summary>
         public override bool OnPrepareOptionsMenu(IMenu menu)
         {
@@ -246,7 +245,7 @@ namespace PricesCheck
                             // treated as locked.
                             if(_revisionsList[position].Take == 1)
                             {
-                                ShowErroSynchronizationMessage();
+                                ShowErrorSynchronizationMessage();
                             }
                             else
                             {
@@ -311,7 +310,7 @@ namespace PricesCheck
             return false;
         }
 
-        public void ShowErroSynchronizationMessage()
+        public void ShowErrorSynchronizationMessage()
         {
             Android.App.AlertDialog.Builder alert = new Android.App.AlertDialog.Builder(this);
             alert.SetTitle("Помилка синхронізації");
