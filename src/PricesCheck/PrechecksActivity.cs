@@ -171,19 +171,19 @@ namespace PricesCheck
             {
                 // The scanned text is split on ';'. The first field is the pre-order code; each
                 // middle field is "id-count".
-                var barcodes = result.Text.Trim().Split(';').ToList();
+                var fields = result.Text.Trim().Split(';').ToList();
 
-                var precheckCode = barcodes.FirstOrDefault();
+                var precheckCode = fields.FirstOrDefault();
                 // The last field is dropped because it is expected to be empty after the trailing
                 // ';'. For "AB;12-1,5;34-2;" the code is "AB", the records are 12 with count 1.5
                 // and 34 with count 2, and the final empty string is discarded.
-                barcodes.Remove(barcodes.FirstOrDefault());
-                barcodes.Remove(barcodes.LastOrDefault());
+                fields.Remove(fields.FirstOrDefault());
+                fields.Remove(fields.LastOrDefault());
 
                 var records = new List<PrecheckRecordModel>();
                 try
                 {
-                    foreach (var item in barcodes)
+                    foreach (var item in fields)
                     {
                         // A field without '-' or with a non-numeric part throws here, before
                         // anything is saved, so a malformed code creates no pre-order.
