@@ -94,6 +94,7 @@ namespace PricesCheck.Tests
 
             CultureInfo.CurrentCulture = new CultureInfo("en-US"); // a device whose decimal separator is a dot
             Assert.Contains("100001 · 1.500 шт", Count(phone, Milk, "1.5", 1));
+            CultureInfo.CurrentCulture = new CultureInfo("uk-UA");
             server.Stop();
         }
 
